@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class GOPingMuShiPei : MonoBehaviour
+{
+    public GameObject main;
+    // Start is called before the first frame update
+    void Start()
+    {
+        float preBili = 9.0f/16;
+        float nowBil = Screen.width / (float)Screen.height;
+        float bili = nowBil  / preBili;
+        Debug.LogError("bili:" + bili);
+        // Only screens narrower than 9:16 enlarge the object. A ratio of 0.8 scales it by 1.25.
+        if (bili < 1f) {
+            main.transform.localScale = main.transform.localScale / bili;
+        }
+    }
+}

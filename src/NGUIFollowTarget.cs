@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This component declares no members.
+/// </summary>
+public class NGUIFollowTarget : MonoBehaviour {
+
+}

@@ -1,0 +1,17 @@
+namespace briribex
+{
+    /// <summary>
+    /// Json节点类型
+    /// </summary>
+    public enum JsonType
+    {
+        None,
+        Object,
+        Array,
+        String,
+        Int,
+        Long,
+        Double,
+        Boolean,
+    }
+}
