@@ -16,6 +16,21 @@ public class ConfirmPanel : BasePanel {
 
     public void ShowConfirm(string title, string content, UnityAction okAction, string okText = "确定", string cancleText="取消", UnityAction cancelAction = null, string hintText = "")
     {
+        transform.Find("Title").GetComponent<Text>().text = title;
+        transform.Find("Content").GetComponent<Text>().text = content;
+        okButton.transform.Find("Text").GetComponent<Text>().text = okText;
+        cancelButton.transform.Find("Text").GetComponent<Text>().text = cancleText;
+        hint.text = hintText;
+        okButton.onClick.RemoveAllListeners();
+        okButton.onClick.AddListener(() => {
+            if (okAction != null) okAction();
+            HidePanel();
+        });
+        cancelButton.onClick.RemoveAllListeners();
+        cancelButton.onClick.AddListener(() => {
+            if (cancelAction != null) cancelAction();
+            HidePanel();
+        });
     }
 
     public override void OnStart() {

@@ -6,4 +6,10 @@ public static class Extension
         // Throws InvalidCastException when the value is not a T; null passes through.
         return (T)value;
     }
+
+    public static T ToClass<T>(this BasePanel value)
+        where T : BasePanel
+    {
+        return (T)value;
+    }
 }

@@ -2,8 +2,6 @@ using FENVENIA.Framework;
 using FENVENIA.Framework.Tool;
 using UnityEngine;
 using briribex;
-using briribex.CHJsonObject;
-using briribex.StoneTools;
 
 public class ProtocolMgr
 {

@@ -4,7 +4,6 @@ using FENVENIA.Framework;
 using UnityEngine;
 using UnityEngine.UI;
 using briribex;
-using briribex.CHJsonObject;
 
 /// <summary>
 /// 教程面板

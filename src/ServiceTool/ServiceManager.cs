@@ -44,10 +44,18 @@ namespace ServiceTool {
             return dicAllStartService.TryGet(serviceType);
         }
         public void StopService(ServiceType serviceType) {
-
+            BaseService baseService = dicAllStartService.TryGet(serviceType);
+            if (baseService == null) {
+                return;
+            }
+            dicAllStartService.Remove(serviceType);
+            // OnDestroy closes the service.
+            GameObject.Destroy(baseService.gameObject);
         }
         public void StopAllService() {
-
+            foreach (ServiceType serviceType in new List<ServiceType>(dicAllStartService.Keys)) {
+                StopService(serviceType);
+            }
         }
 
 

@@ -265,7 +265,7 @@ namespace briribex
         {
             GameObject obj = new GameObject("HttpGetPost");
             obj.AddComponent<HttpGetPost>();
-            pool = PoolMgr.instance.CreatPool(obj, true, null, -1);
+            pool = PoolManager.instance.CreatPool(obj, true, null, -1);
             pool.RestoreOneGo(obj);
         }
 

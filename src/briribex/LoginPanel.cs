@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Networking;
-using Renrivex.Plugins;
 using UnityEngine.SceneManagement;
 using briribex.JalreRiaSdkTool;
 
@@ -71,7 +70,7 @@ public class LoginPanel : BasePanel
     IEnumerator StartLogin(string loginName, string loginPassword)
     {
         myCanvasGroup.blocksRaycasts = false;
-        if (VersionManager.instance.GetCurrentCheckVersionState() == VersionManager.CheckVersionState.NotChecked)
+        if (VersionManager.instance.GetCurrentCheckVersionState() == VersionManager.CheckVersionState.NotYetChecked)
         {
             ChangeHintText("正在检查更新，请稍等...", 0);
             VersionManager.instance.StartCheckVersion();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using FENVENIA.Framework;
 using UnityEngine.UI;
-using briribex.CHJsonObject;
 using ServiceTool;
 using FENVENIA.Framework.Tool;
 
@@ -92,7 +91,7 @@ namespace briribex
 
 public enum ManagerType
 {
-    UNKNOW,
+    NONE,
     UIManager,
     AudioManager,
     ARManager,

@@ -6,7 +6,6 @@ using FENVENIA.Framework.Tool;
 using UnityEngine;
 using UnityEngine.Networking;
 using briribex;
-using briribex.CHJsonObject;
 
 namespace briribex
 {

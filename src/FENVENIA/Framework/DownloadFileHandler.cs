@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.IO;
 using UnityEngine.Networking;
 using System.Security.Cryptography;
 
@@ -41,6 +42,58 @@ namespace FENVENIA.Framework
         {
             this.request = request;
             this.handler = handler;
+        }
+    }
+}
+
+namespace FENVENIA.Framework
+{
+    /// <summary>
+    /// Appends the body to a file that already holds offset bytes.
+    /// </summary>
+    public class UnityDownloadFileHandler : DownloadHandlerScript
+    {
+        private FileStream fileStream;
+        private int offset;
+        public int contentLength { get; private set; }
+        public int downloadedLength { get; private set; }
+
+        public UnityDownloadFileHandler(string filePath, int offset) : base(new byte[1024 * 200])
+        {
+            this.offset = offset;
+            downloadedLength = offset;
+            fileStream = new FileStream(filePath, FileMode.Append, FileAccess.Write);
+        }
+
+        protected override void ReceiveContentLength(int contentLength)
+        {
+            this.contentLength = offset + contentLength;
+        }
+
+        protected override bool ReceiveData(byte[] data, int dataLength)
+        {
+            fileStream.Write(data, 0, dataLength);
+            downloadedLength += dataLength;
+            return true;
+        }
+
+        public SDownloadFileResult GetResult()
+        {
+            SDownloadFileResult result = new SDownloadFileResult();
+            result.contentLength = contentLength;
+            result.downloadedLength = downloadedLength;
+            result.contentLengthStr = Util.HumanReadableFilesize(contentLength);
+            result.downloadedLengthStr = Util.HumanReadableFilesize(downloadedLength);
+            return result;
+        }
+
+        public void Close()
+        {
+            if (fileStream != null)
+            {
+                fileStream.Close();
+                fileStream = null;
+            }
         }
     }
 }

@@ -1,0 +1,4 @@
+namespace ServiceTool {
+    public class BluetoothService : BaseService {
+    }
+}
