@@ -24,13 +24,14 @@ public static class App
 
     public static string NewDataFolder() => Directory.CreateTempSubdirectory("firear").FullName;
 
-    public static string Run(string options, params string[] commands)
+    /// <summary>What the player printed: [0] at the start, [i] after the i-th command.</summary>
+    public static string[] Run(string options, params string[] commands)
     {
         var context = new Context();
         Type host = context.LoadFromAssemblyName(new AssemblyName("Player")).GetType("Player.Host");
         var output = new StringWriter();
         host.GetMethod("Run").Invoke(null, new object[] { options.Split(' ', StringSplitOptions.RemoveEmptyEntries), new StringReader(string.Join("\n", commands)), output });
         context.Unload();
-        return output.ToString();
+        return ("\n" + output).Split("\n> ");
     }
 }

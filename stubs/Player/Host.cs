@@ -18,7 +18,7 @@ namespace Player
         static TextWriter output = Console.Out;
 
         public const string Usage = @"options: --platform Android|WindowsEditor|IPhonePlayer  --language ChineseSimplified|English|...
-         --version 1.0.0  --data DIR  --screen 1080x1920  --scene 0|1  --fast  --host NAME=HOST:PORT
+         --version 1.0.0  --data DIR  --screen 1080x1920  --scene 0|1  --net NotReachable|...  --fast  --host NAME=HOST:PORT
 commands: wait SECONDS | tree | click PATH | type PATH TEXT | key KEYCODE | drag DX DY | pinch D
           found NAME | lost NAME | net NotReachable|ReachableViaLocalAreaNetwork|ReachableViaCarrierDataNetwork
           add PATH TYPE | set PATH TYPE FIELD VALUE | call PATH TYPE METHOD [ARGS] | call TYPE METHOD [ARGS] | quit";
@@ -40,6 +40,7 @@ commands: wait SECONDS | tree | click PATH | type PATH TEXT | key KEYCODE | drag
                     case "--data": Application.persistentDataPath = Path.GetFullPath(v); break;
                     case "--screen": { string[] wh = v.Split('x'); Screen.width = int.Parse(wh[0]); Screen.height = int.Parse(wh[1]); break; }
                     case "--scene": scene = int.Parse(v); break;
+                    case "--net": Application.internetReachability = Enum.Parse<NetworkReachability>(v); break;
                     case "--fast": Engine.RealTime = false; i--; break;
                     case "--host": { string[] kv = v.Split('='); UnityEngine.Networking.UnityWebRequest.hosts[kv[0]] = kv[1]; break; }
                     default: throw new ArgumentException("unknown option " + args[i] + "\n" + Usage);

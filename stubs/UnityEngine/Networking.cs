@@ -181,7 +181,7 @@ namespace UnityEngine.Networking
             catch (OperationCanceledException) { Fail(cancel.IsCancellationRequested && !aborted ? "Request timeout" : "Request aborted"); }
             catch (HttpRequestException e) { Fail(e.InnerException is System.Net.Sockets.SocketException s && s.SocketErrorCode == System.Net.Sockets.SocketError.HostNotFound ? "Cannot resolve destination host" : "Cannot connect to destination host"); }
             catch (Exception e) { Fail(e.Message); }
-            transferDone = true;
+            finally { transferDone = true; }
         }
 
         void Fail(string message) { error = message; isNetworkError = true; }
