@@ -46,6 +46,7 @@ commands: wait SECONDS | tree | click PATH | type PATH TEXT | key KEYCODE | drag
                     default: throw new ArgumentException("unknown option " + args[i] + "\n" + Usage);
                 }
             }
+            Directory.CreateDirectory(Application.persistentDataPath);
             SceneManager.buildScene = BuildScene;
             SceneManager.Load(scene);
             Engine.Frame(Engine.FrameSeconds);
