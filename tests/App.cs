@@ -22,6 +22,46 @@ public static class App
                 ? LoadFromAssemblyPath(Path.Combine(dir, name.Name + ".dll")) : null;
     }
 
+    /// <summary>The gateway stand-in on a free port of this machine; its log is kept.</summary>
+    public static Gateway.Server StartGateway(string latestVersion = null)
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var server = new Gateway.Server { latestVersion = latestVersion, log = new StringWriter() };
+        server.accounts["13800000000"] = "123456";
+        server.Start(port);
+        return server;
+    }
+
+    /// <summary>Player options that point the hosts the code names at the gateway.</summary>
+    public static string Options(Gateway.Server server, string data) =>
+        "--data " + data + " --host gateway.example=127.0.0.1:" + server.Port + " --host static.example=127.0.0.1:" + server.Port;
+
+    /// <summary>Runs frames in real time until the condition holds, for at most that many seconds.</summary>
+    public static void RunUntil(Func<bool> done, float seconds)
+    {
+        UnityEngine.Engine.RealTime = true;
+        for (float t = 0; t < seconds && !done(); t += 0.05f) UnityEngine.Engine.Run(0.05f);
+    }
+
+    /// <summary>Called when the player reads a comment line of the commands, between two commands.</summary>
+    public static Action<string> onComment;
+
+    class Script : TextReader
+    {
+        readonly System.Collections.Generic.Queue<string> lines;
+        public Script(string[] lines) { this.lines = new System.Collections.Generic.Queue<string>(lines); }
+        public override string ReadLine()
+        {
+            if (lines.Count == 0) return null;
+            string line = lines.Dequeue();
+            if (line.StartsWith("#")) onComment?.Invoke(line);
+            return line;
+        }
+    }
+
     public static string NewDataFolder() => Directory.CreateTempSubdirectory("firear").FullName;
 
     /// <summary>What the player printed: [0] at the start, [i] after the i-th command.</summary>
@@ -30,8 +70,9 @@ public static class App
         var context = new Context();
         Type host = context.LoadFromAssemblyName(new AssemblyName("Player")).GetType("Player.Host");
         var output = new StringWriter();
-        host.GetMethod("Run").Invoke(null, new object[] { options.Split(' ', StringSplitOptions.RemoveEmptyEntries), new StringReader(string.Join("\n", commands)), output });
+        host.GetMethod("Run").Invoke(null, new object[] { options.Split(' ', StringSplitOptions.RemoveEmptyEntries), new Script(commands), output });
         context.Unload();
+        onComment = null;
         return ("\n" + output).Split("\n> ");
     }
 }

@@ -209,15 +209,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object and forgets every script state: a new start of the app.</summary>
+        /// <summary>Destroys the objects of the scene (not those kept across loads) and stops their coroutines and invokes.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in roots.ToArray()) go.DestroyNow();
-            roots.Clear();
+            foreach (GameObject go in roots.ToArray().Where(g => !g.dontDestroyOnLoad)) go.DestroyNow();
             coroutines.Clear();
             invokes.Clear();
-            OnFrame = null;
-            OnEndOfFrame = null;
             Time.timeScale = 1;
             Application.quitRequested = false;
         }

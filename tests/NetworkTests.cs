@@ -1,0 +1,207 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using FENVENIA.Framework;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+public class NetworkTests
+{
+    /// <summary>A server that takes connections and never answers; counts them.</summary>
+    class Silent
+    {
+        public int connections;
+        public readonly int port;
+        public Silent()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Task.Run(async () => { while (true) { await listener.AcceptTcpClientAsync(); connections++; } });
+        }
+    }
+
+    [Fact]
+    public void GatewayRequestDataDecryptsToTheApiAndItsParams()
+    {
+        string data = GatewayMgr.GetEncryptData("uc/login", new Dictionary<string, string> { { "userMobile", "138" }, { "verify", "{\"verifyValue\":\"42\"}" } });
+        string json = AESHelper.AesHelper.Decrypt(data, "YOUR_AES_KEY_16B");
+        Assert.Contains("\"api\":\"uc/login\"", json);
+        Assert.Contains("\"userMobile\":\"138\"", json);
+        Assert.Contains("\"verify\":{\"verifyValue\":\"42\"}", json);
+        Assert.Equal("[{\"result\":\"000000\"}]", GatewayMgr.DecryptData("[{\"result\":\"000000\"}]"));
+        Assert.False(string.IsNullOrEmpty(GatewayMgr.GetEncryptKey()));
+    }
+
+    [Fact]
+    public void HttpGetPostSucceedsFailsOnceOnAnHttpErrorAndRetriesOnlyTimeouts()
+    {
+        Engine.Reset();
+        var gateway = App.StartGateway();
+        var silent = new Silent();
+        int ok = 0, failed = 0;
+        HttpGetPost client = HttpGetPostManager.instance.CreatHttpGetPost("http://127.0.0.1:" + gateway.Port + "/media/a.jpg").SetCallbackSucceed(w => ok++).SetCallbackFailed(() => failed++);
+        client.StartHttpGetPost();
+        App.RunUntil(() => ok > 0, 5);
+        Assert.Equal((1, 0), (ok, failed));
+        Assert.False(client.gameObject.activeSelf);
+
+        HttpGetPostManager.instance.CreatHttpGetPost("http://127.0.0.1:" + gateway.Port + "/none").SetCallbackFailed(() => failed++).StartHttpGetPost();
+        App.RunUntil(() => failed > 0, 5);
+        Engine.Run(0.3f);
+        Assert.Equal(1, failed);
+        Assert.Single(gateway.log.ToString().Split('\n'), l => l.Contains("GET /none"));
+
+        client = HttpGetPostManager.instance.CreatHttpGetPost("http://127.0.0.1:" + silent.port + "/").SetCallbackFailed(() => failed++).SetRequestWaitTime(0.3f).SetMaxRetryTime(2);
+        client.StartHttpGetPost();
+        App.RunUntil(() => failed > 1, 5);
+        Assert.Equal((2, 2), (failed, silent.connections));
+        Assert.False(client.gameObject.activeSelf);
+        gateway.Stop();
+    }
+
+    [Fact]
+    public void BriribexHttpGetPostSucceedsFailsOnceOnAnHttpErrorAndRetriesOnlyTimeouts()
+    {
+        Engine.Reset();
+        var gateway = App.StartGateway();
+        var silent = new Silent();
+        var failures = new List<string>();
+        string text = null;
+        var client = briribex.HttpGetPostMgr.instance.CreatHttpGetPost("http://127.0.0.1:" + gateway.Port + "/bilibiliserver/notify.php")
+            .SetWWWForm(Constant.CreatWWWForm("{}")).SetCallbackSucceed(w => text = w.downloadHandler.text);
+        client.StartHttpGetPost();
+        App.RunUntil(() => text != null, 5);
+        Assert.Contains("unpaid", text);
+        Assert.False(client.gameObject.activeSelf);
+
+        briribex.HttpGetPostMgr.instance.CreatHttpGetPost("http://127.0.0.1:" + gateway.Port + "/none").SetCallbackFailed(w => failures.Add(w.error)).StartHttpGetPost();
+        App.RunUntil(() => failures.Count > 0, 5);
+        Engine.Run(0.3f);
+        Assert.Equal(new[] { "HTTP/1.1 404 Not Found" }, failures);
+
+        client = briribex.HttpGetPostMgr.instance.CreatHttpGetPost("http://127.0.0.1:" + silent.port + "/").SetCallbackFailed(w => failures.Add(w.error)).SetRequestWaitTime(0.3f).SetMaxRetryTime(3);
+        client.StartHttpGetPost();
+        App.RunUntil(() => failures.Count > 1, 5);
+        Assert.Equal(3, silent.connections);
+        Assert.Equal(2, failures.Count);
+        Assert.False(client.gameObject.activeSelf);
+        gateway.Stop();
+    }
+
+    [Fact]
+    public void UnityWebGivesTheSizeAndResumesATmpFileWithRange()
+    {
+        Engine.Reset();
+        var gateway = App.StartGateway();
+        string url = "http://127.0.0.1:" + gateway.Port + "/app/FireAR.apk";
+        UnityWeb web = new GameObject("web").AddComponent<UnityWeb>();
+        (bool ok, int code, int size)? head = null;
+        web.DownloadFileSize(url, 10000, (ok, code, size) => head = (ok, code, size));
+        App.RunUntil(() => head != null, 5);
+        Assert.Equal((true, 200, gateway.appFile.Length), head);
+
+        string path = Path.Combine(App.NewDataFolder(), "app.apk");
+        File.WriteAllBytes(path + ".tmp", gateway.appFile.Take(100000).ToArray());
+        var reports = new List<SDownloadFileResult>();
+        int? complete = null;
+        web.DownloadFile(url, path, 10000, reports.Add, code => complete = code);
+        App.RunUntil(() => complete != null, 10);
+        Assert.Equal(206, complete);
+        Assert.True(reports.Count > 1);
+        Assert.Equal(gateway.appFile.Length, reports.Last().downloadedLength);
+        Assert.Equal(gateway.appFile.Length, reports.Last().contentLength);
+        Assert.Equal("512KB", reports.Last().contentLengthStr);
+        Assert.Equal(gateway.appFile, File.ReadAllBytes(path + ".tmp"));
+        gateway.Stop();
+    }
+
+    const string Agree = "click Canvas/ProtocolPanel/OncePanel/AgreeBtn";
+
+    [Fact]
+    public void LoginWithAKnownAccountRemembersItAsksConsentAndLoadsTheARScene()
+    {
+        var gateway = App.StartGateway();
+        string options = App.Options(gateway, App.NewDataFolder());
+        string[] run = App.Run(options, Agree, "type Canvas/LoginPanel/InputFieldU 13800000000", "type Canvas/LoginPanel/InputFieldP 123456",
+            "click Canvas/LoginPanel/LoginBtn", "wait 1.5", "tree", "click Canvas/ProtocolPanel/ThreeTimePanel/AgreeBtn", "tree", "click Canvas/LoginPanel/LoadingGo");
+        Assert.Contains("登录成功13800000000", run[5]);
+        Assert.Contains("ThreeTimePanel", run[6]);
+        Assert.Contains("LoadingGo", run[8]);
+        Assert.Contains("[scene] ARScene", run[9]);
+
+        run = App.Run(options, "tree", "click Canvas/LoginPanel/LoginBtn", "wait 1.5", "tree");
+        Assert.Contains("InputFieldU  [Input \"13800000000\"]", run[1]);
+        Assert.Contains("InputFieldP  [Input \"123456\"]", run[1]);
+        Assert.Contains("登录成功", run[3]);
+        Assert.DoesNotContain("ThreeTimePanel", run[4]);
+        Assert.Contains("LoadingGo", run[4]);
+        gateway.Stop();
+    }
+
+    [Fact]
+    public void AWrongPasswordShowsTheGatewaysMessageAndAStoppedGatewayTheNetworkError()
+    {
+        var gateway = App.StartGateway();
+        string options = App.Options(gateway, App.NewDataFolder());
+        string[] run = App.Run(options, Agree, "type Canvas/LoginPanel/InputFieldU 13800000000", "type Canvas/LoginPanel/InputFieldP wrong",
+            "click Canvas/LoginPanel/LoginBtn", "wait 1.5", "tree");
+        Assert.Contains("HintText  [Text \"密码错误\"]", run[6]);
+        gateway.Stop();
+
+        run = App.Run(options, "type Canvas/LoginPanel/InputFieldP 123456", "click Canvas/LoginPanel/LoginBtn", "wait 1.5", "tree", "click Canvas/LoginPanel/LoginBtn");
+        Assert.Contains("HintText  [Text \"Cannot connect to destination host\"]", run[4]);
+        Assert.Contains("发送服务端Api请求", run[5]);
+    }
+
+    [Fact]
+    public void TheVersionCheckLetsTheLatestGoOnAndForcesANewerOneWhichDownloadsAndInstalls()
+    {
+        var gateway = App.StartGateway("1.0.0");
+        Assert.Contains("版本检测完成,不需要强制更新!", App.Run(App.Options(gateway, App.NewDataFolder()), "wait 0.5")[1]);
+        gateway.latestVersion = "1.1.0";
+        gateway.memo = "修复问题";
+        string data = App.NewDataFolder();
+        string[] run = App.Run(App.Options(gateway, data), "wait 1.5", "tree", "click Canvas/NewVersionPanel/Main/UpgradeBtn", "wait 1.5", "tree");
+        Assert.Contains("TitleText  [Text \"1.1.0\"]", run[2]);
+        Assert.Contains("ContentText  [Text \"修复问题\"]", run[2]);
+        Assert.DoesNotContain("ReturnBtn", run[2]);
+        Assert.Contains("使用Wi-Fi", run[3]);
+        Assert.Contains("MyInstallApkLibrary(\"" + data + "/ExampleFireAR.apk\")", run[4]);
+        Assert.Contains("ProgressText  [Text \"100%\"]", run[5]);
+        Assert.Equal(gateway.appFile, File.ReadAllBytes(Path.Combine(data, "ExampleFireAR.apk")));
+        Assert.False(File.Exists(Path.Combine(data, "ExampleFireAR.apk.tmp")));
+        gateway.Stop();
+    }
+
+    [Fact]
+    public void OnMobileDataTheSizeIsConfirmedFirstAndAFailedDownloadSaysSo()
+    {
+        var gateway = App.StartGateway("1.1.0");
+        string[] run = App.Run(App.Options(gateway, App.NewDataFolder()), "wait 1.5", "net ReachableViaCarrierDataNetwork",
+            "click Canvas/NewVersionPanel/Main/UpgradeBtn", "tree", "click Canvas/DownloadConfirmPanel/OkBtn", "wait 0.3", "tree");
+        Assert.Contains("SizeText  [Text \"512KB\"]", run[4]);
+        Assert.Contains("HintText  [Text \"更新", run[7]);
+
+        App.onComment = line => gateway.Stop();
+        run = App.Run(App.Options(gateway, App.NewDataFolder()), "wait 1.5", "# the gateway stops", "click Canvas/NewVersionPanel/Main/UpgradeBtn", "wait 0.5", "tree");
+        Assert.Contains("HintText  [Text \"下载失败，请重试\"]", run[4]);
+    }
+
+    [Fact]
+    public void TheTestHttpScriptsPostTheirFormAndLoadTenImages()
+    {
+        var gateway = App.StartGateway();
+        string options = App.Options(gateway, App.NewDataFolder()) + " --host 203.0.113.80:8081=127.0.0.1:" + gateway.Port;
+        var commands = Enumerable.Range(0, 10).Select(i => "add Canvas/RawImage" + i + " RawImage").ToList();
+        commands.AddRange(new[] { "add Tests TestHTTP", "add Tests briribex.HttpGetPostDemo.TestHTTP", "wait 1", "tree" });
+        string[] run = App.Run(options, commands.ToArray());
+        Assert.Contains("\"paid\":false", run[13]);
+        for (int i = 0; i < 10; i++) Assert.Contains("RawImage" + i + "  [RawImage https://static.example/media/sample_200x200.jpg]", run[14]);
+        gateway.Stop();
+    }
+}
