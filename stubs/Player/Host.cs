@@ -134,11 +134,11 @@ commands: wait SECONDS | tree | click PATH | type PATH TEXT | key KEYCODE | drag
                 case "pinch":
                     {
                         float d = float.Parse(w[1]);
-                        Input.touches.Add(new Touch { phase = TouchPhase.Stationary, position = new Vector2(440, 960) });
-                        Input.touches.Add(new Touch { fingerId = 1, phase = TouchPhase.Began, position = new Vector2(640, 960) });
+                        Input.touches.Add(new Touch { phase = TouchPhase.Stationary, position = new Vector2(240, 960) });
+                        Input.touches.Add(new Touch { fingerId = 1, phase = TouchPhase.Began, position = new Vector2(840, 960) });
                         Frame();
-                        Input.touches[0] = new Touch { phase = TouchPhase.Moved, position = new Vector2(440 - d / 2, 960) };
-                        Input.touches[1] = new Touch { fingerId = 1, phase = TouchPhase.Moved, position = new Vector2(640 + d / 2, 960) };
+                        Input.touches[0] = new Touch { phase = TouchPhase.Moved, position = new Vector2(240 - d / 2, 960) };
+                        Input.touches[1] = new Touch { fingerId = 1, phase = TouchPhase.Moved, position = new Vector2(840 + d / 2, 960) };
                         Frame();
                         Input.touches.Clear();
                         return;

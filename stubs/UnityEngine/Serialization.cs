@@ -49,12 +49,13 @@ namespace UnityEngine
             {
                 var ev = (Events.UnityEventBase)(existing ?? Activator.CreateInstance(t));
                 foreach (JsonElement call in v.EnumerateArray())
-                    ev.persistentCalls.Add(new Events.PersistentCall
-                    {
-                        target = (Object)resolve(call, typeof(Component)),
-                        methodName = call.GetProperty("method").GetString(),
-                        argument = call.TryGetProperty("arg", out JsonElement a) ? (a.ValueKind == JsonValueKind.Object ? resolve(a, typeof(Object)) : Scalar(a)) : null,
-                    });
+                {
+                    var target = (Object)resolve(call, typeof(Component));
+                    string method = call.GetProperty("method").GetString();
+                    Type parameter = target.GetType().GetMethods().Where(m => m.Name == method).SelectMany(m => m.GetParameters()).FirstOrDefault()?.ParameterType;
+                    object argument = call.TryGetProperty("arg", out JsonElement a) ? (a.ValueKind == JsonValueKind.Object ? resolve(a, parameter) : Scalar(a)) : null;
+                    ev.persistentCalls.Add(new Events.PersistentCall { target = target, methodName = method, argument = argument });
+                }
                 return ev;
             }
             if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
