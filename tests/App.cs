@@ -46,8 +46,9 @@ public static class App
         for (float t = 0; t < seconds && !done(); t += 0.05f) UnityEngine.Engine.Run(0.05f);
     }
 
-    /// <summary>Called when the player reads a comment line of the commands, between two commands.</summary>
-    public static Action<string> onComment;
+    /// <summary>Called when the player reads a comment line of the commands, between two commands;
+    /// what it gives is handed to the player in the comment's place.</summary>
+    public static Func<string, string> onComment;
 
     class Script : TextReader
     {
@@ -57,8 +58,7 @@ public static class App
         {
             if (lines.Count == 0) return null;
             string line = lines.Dequeue();
-            if (line.StartsWith("#")) onComment?.Invoke(line);
-            return line;
+            return line.StartsWith("#") && onComment != null ? onComment(line) : line;
         }
     }
 

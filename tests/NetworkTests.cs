@@ -187,7 +187,7 @@ public class NetworkTests
         Assert.Contains("SizeText  [Text \"512KB\"]", run[4]);
         Assert.Contains("HintText  [Text \"更新", run[7]);
 
-        App.onComment = line => gateway.Stop();
+        App.onComment = line => { gateway.Stop(); return line; };
         run = App.Run(App.Options(gateway, App.NewDataFolder()), "wait 1.5", "# the gateway stops", "click Canvas/NewVersionPanel/Main/UpgradeBtn", "wait 0.5", "tree");
         Assert.Contains("HintText  [Text \"下载失败，请重试\"]", run[4]);
     }

@@ -67,7 +67,7 @@ namespace UnityEngine
         public static event Action<float> OnFrame;
         /// <summary>Called at the end of a frame in which the input of that frame was read.</summary>
         public static event Action OnEndOfFrame;
-        /// <summary>Frames follow the wall clock (sleeping between them) when true; else they run at once.</summary>
+        /// <summary>Frames follow the wall clock (sleeping between them) when true, or while a web request runs; else they run at once.</summary>
         public static bool RealTime = true;
         public static float FrameSeconds = 1f / 50;
 
@@ -204,7 +204,7 @@ namespace UnityEngine
             double end = Time.unscaledTime + seconds - 1e-4;
             while (Time.unscaledTime < end && !Application.quitRequested)
             {
-                if (RealTime) System.Threading.Thread.Sleep((int)(FrameSeconds * 1000));
+                if (RealTime || Networking.UnityWebRequest.busy) System.Threading.Thread.Sleep((int)(FrameSeconds * 1000));
                 Frame(FrameSeconds);
             }
         }

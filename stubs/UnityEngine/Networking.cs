@@ -94,6 +94,7 @@ namespace UnityEngine.Networking
         public static readonly Dictionary<string, string> hosts = new Dictionary<string, string>();
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = Timeout.InfiniteTimeSpan };
         static readonly List<UnityWebRequest> running = new List<UnityWebRequest>();
+        internal static bool busy => running.Count > 0;
 
         public string url { get; set; }
         public string method { get; set; }
