@@ -74,7 +74,7 @@ public class ARTests
         Assert.Contains("DecardBtn  [Image -; Button (not interactable)]", run[9]);
         Assert.Contains("  Extinguisher(Clone)  [rot=", run[9]);
         Assert.Contains("  Extinguisher(Clone)\n", run[11]);
-        Assert.Contains("CameraSipn  [pos=(0.00, 1.00, -10.00)]", run[11]);
+        Assert.Contains("CameraSipn  [pos=(0.00, 1.00, -10.00); Camera", run[11]);
         Assert.Contains("[easyar] camera starts capturing", run[12]);
         Assert.Contains("ARScanPanel", run[13]);
         Assert.DoesNotContain("Extinguisher(Clone)", run[13]);

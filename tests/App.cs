@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using Xunit;
@@ -73,6 +74,6 @@ public static class App
         host.GetMethod("Run").Invoke(null, new object[] { options.Split(' ', StringSplitOptions.RemoveEmptyEntries), new Script(commands), output });
         context.Unload();
         onComment = null;
-        return ("\n" + output).Split("\n> ");
+        return ("\n" + output).Split("\n> ").Select(part => part + "\n").ToArray();
     }
 }

@@ -11,18 +11,25 @@ using Xunit;
 
 public class NetworkTests
 {
-    /// <summary>A server that takes connections and never answers; counts them.</summary>
+    /// <summary>A server that takes connections and never answers.</summary>
     class Silent
     {
-        public int connections;
         public readonly int port;
         public Silent()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            Task.Run(async () => { while (true) { await listener.AcceptTcpClientAsync(); connections++; } });
+            Task.Run(async () => { while (true) await listener.AcceptTcpClientAsync(); });
         }
+    }
+
+    /// <summary>The lines the scripts log from now on.</summary>
+    static List<string> Log()
+    {
+        var lines = new List<string>();
+        Debug.OnLog += lines.Add;
+        return lines;
     }
 
     [Fact]
@@ -43,6 +50,7 @@ public class NetworkTests
         Engine.Reset();
         var gateway = App.StartGateway();
         var silent = new Silent();
+        var log = Log();
         int ok = 0, failed = 0;
         HttpGetPost client = HttpGetPostManager.instance.CreatHttpGetPost("http://127.0.0.1:" + gateway.Port + "/media/a.jpg").SetCallbackSucceed(w => ok++).SetCallbackFailed(() => failed++);
         client.StartHttpGetPost();
@@ -59,7 +67,8 @@ public class NetworkTests
         client = HttpGetPostManager.instance.CreatHttpGetPost("http://127.0.0.1:" + silent.port + "/").SetCallbackFailed(() => failed++).SetRequestWaitTime(0.3f).SetMaxRetryTime(2);
         client.StartHttpGetPost();
         App.RunUntil(() => failed > 1, 5);
-        Assert.Equal((2, 2), (failed, silent.connections));
+        Assert.Equal(2, failed);
+        Assert.Equal(2, log.Count(l => l.Contains("要销毁该www了")));
         Assert.False(client.gameObject.activeSelf);
         gateway.Stop();
     }
@@ -70,6 +79,7 @@ public class NetworkTests
         Engine.Reset();
         var gateway = App.StartGateway();
         var silent = new Silent();
+        var log = Log();
         var failures = new List<string>();
         string text = null;
         var client = briribex.HttpGetPostMgr.instance.CreatHttpGetPost("http://127.0.0.1:" + gateway.Port + "/bilibiliserver/notify.php")
@@ -87,8 +97,8 @@ public class NetworkTests
         client = briribex.HttpGetPostMgr.instance.CreatHttpGetPost("http://127.0.0.1:" + silent.port + "/").SetCallbackFailed(w => failures.Add(w.error)).SetRequestWaitTime(0.3f).SetMaxRetryTime(3);
         client.StartHttpGetPost();
         App.RunUntil(() => failures.Count > 1, 5);
-        Assert.Equal(3, silent.connections);
         Assert.Equal(2, failures.Count);
+        Assert.Equal(3, log.Count(l => l.Contains("要销毁该www了")));
         Assert.False(client.gameObject.activeSelf);
         gateway.Stop();
     }

@@ -151,15 +151,15 @@ commands: wait SECONDS | tree | click PATH | type PATH TEXT | key KEYCODE | drag
                         break;
                     }
                 case "net": Application.internetReachability = Enum.Parse<NetworkReachability>(w[1]); return;
-                case "add": Find(w[1], true).AddComponent(Prefab.FindType(w[2])); break;
+                case "add": Find(w[1], true).AddComponent(Prefab.FindType(w[2])); return;
                 case "set":
                     {
                         Component c = Find(w[1]).GetComponent(Prefab.FindType(w[2]));
                         FieldInfo f = c.GetType().GetField(w[3], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                         f.SetValue(c, Convert(Rest(4), f.FieldType));
-                        break;
+                        return;
                     }
-                case "call": Call(w); break;
+                case "call": Call(System.Text.RegularExpressions.Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray()); break;
                 default: output.WriteLine("[player] unknown command\n" + Usage); return;
             }
             Frame();
@@ -188,28 +188,36 @@ commands: wait SECONDS | tree | click PATH | type PATH TEXT | key KEYCODE | drag
             int at;
             if (onObject) { target = Find(w[1]).GetComponent(Prefab.FindType(w[2])); type = target.GetType(); at = 3; }
             else { type = Prefab.FindType(w[1]); at = 2; }
+            // Each step of the chain is a property, a field or a method; the methods take the arguments in turn, the last one the rest.
             string[] chain = w[at].Split('.');
-            for (int i = 0; i < chain.Length - 1; i++)
+            var args = new Queue<string>(w.Skip(at + 1));
+            object result = null;
+            const BindingFlags all = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            for (int i = 0; i < chain.Length; i++, target = result, type = result?.GetType())
             {
-                target = type.GetProperty(chain[i], BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-                type = target.GetType();
+                bool last = i == chain.Length - 1;
+                if (type.GetProperty(chain[i], all) is PropertyInfo p) { result = p.GetValue(target); continue; }
+                if (type.GetField(chain[i], all) is FieldInfo f) { result = f.GetValue(target); continue; }
+                MethodInfo m = type.GetMethods(all).Where(x => x.Name == chain[i] && x.GetParameters().Count(q => !q.HasDefaultValue) <= args.Count && (!last || x.GetParameters().Length >= args.Count))
+                    .OrderBy(x => last ? 0 : x.GetParameters().Length).FirstOrDefault() ?? throw new ArgumentException("no method " + chain[i] + " taking " + args.Count + " arguments");
+                object[] values = m.GetParameters().Select(q => args.Count > 0 && (last || !q.HasDefaultValue) ? Convert(args.Dequeue(), q.ParameterType) : q.DefaultValue).ToArray();
+                result = m.Invoke(m.IsStatic ? null : target, values);
+                if (last && m.ReturnType == typeof(void)) return;
             }
-            string[] args = w.Skip(at + 1).ToArray();
-            MethodInfo m = type.GetMethods(BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == chain[^1] && x.GetParameters().Count(p => !p.HasDefaultValue) <= args.Length && x.GetParameters().Length >= args.Length)
-                ?? throw new ArgumentException("no method " + w[at] + " taking " + args.Length + " arguments");
-            object[] values = m.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i].Replace('_', ' '), p.ParameterType) : p.DefaultValue).ToArray();
-            object result = m.Invoke(m.IsStatic ? null : target, values);
-            if (m.ReturnType != typeof(void)) output.WriteLine("[player] => " + Describe(result));
+            output.WriteLine("[player] => " + Describe(result));
         }
 
-        /// <summary>A typed value: numbers, text (_ for a space), enums, x,y,z, an object path, or for an action the text it logs.</summary>
+        /// <summary>A typed value: numbers, text, enums, x,y,z (a vector, or Euler angles for a rotation), an object path, or for an action the text it logs.</summary>
         static object Convert(string text, Type t)
         {
             if (typeof(Delegate).IsAssignableFrom(t)) return Delegate.CreateDelegate(t, new Logged(text), nameof(Logged.Run));
             if (t == typeof(string)) return text;
             if (t.IsEnum) return Enum.Parse(t, text);
-            if (t == typeof(Vector3)) { float[] n = text.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray(); return new Vector3(n[0], n[1], n[2]); }
+            if (t == typeof(Vector3) || t == typeof(Quaternion))
+            {
+                float[] n = text.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                return t == typeof(Vector3) ? new Vector3(n[0], n[1], n[2]) : Quaternion.Euler(n[0], n[1], n[2]);
+            }
             if (t == typeof(GameObject)) return Find(text);
             if (typeof(Component).IsAssignableFrom(t)) return Find(text).GetComponent(t);
             return System.Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
@@ -244,6 +252,7 @@ commands: wait SECONDS | tree | click PATH | type PATH TEXT | key KEYCODE | drag
                     case InputField x: parts.Add("Input \"" + x.text + "\""); break;
                     case RawImage x: parts.Add("RawImage " + (x.texture == null ? "-" : x.texture.name)); break;
                     case Slider x: parts.Add("Slider " + x.value.ToString("F2")); break;
+                    case Camera x: parts.Add("Camera size=" + x.orthographicSize.ToString("F3")); break;
                 }
             }
             output.WriteLine(new string(' ', depth * 2) + go.name + (parts.Count > 0 ? "  [" + string.Join("; ", parts) + "]" : ""));
