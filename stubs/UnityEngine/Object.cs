@@ -73,10 +73,13 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (activeSelfField == value) return;
-            List<(MonoBehaviour, bool)> before = Behaviours().Select(b => (b, b.isActiveAndEnabled)).ToList();
+            List<(MonoBehaviour, bool)> before = ActiveStates();
             activeSelfField = value;
             Engine.ApplyActivation(before);
         }
+
+        /// <summary>Each behaviour of the tree with whether it is active now, for Engine.ApplyActivation after a change.</summary>
+        internal List<(MonoBehaviour, bool)> ActiveStates() => Behaviours().Select(b => (b, b.isActiveAndEnabled)).ToList();
 
         /// <summary>The behaviours of this object and all its children, parents first.</summary>
         internal IEnumerable<MonoBehaviour> Behaviours()
@@ -98,8 +101,7 @@ namespace UnityEngine
 
         internal void RemoveComponent(Component c)
         {
-            if (c is MonoBehaviour b && b.isActiveAndEnabled) Engine.Message(b, "OnDisable");
-            if (c is MonoBehaviour d && d.awoken) Engine.Message(d, "OnDestroy");
+            if (c is MonoBehaviour b) TearDown(b);
             components.Remove(c);
             c.destroyed = true;
         }
@@ -132,16 +134,18 @@ namespace UnityEngine
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
+        static void TearDown(MonoBehaviour b)
+        {
+            if (b.isActiveAndEnabled) Engine.Message(b, "OnDisable");
+            if (b.awoken) Engine.Message(b, "OnDestroy");
+        }
+
         internal void DestroyNow()
         {
             if (destroyed) return;
             if (!isAsset)
             {
-                foreach (MonoBehaviour b in Behaviours().ToList())
-                {
-                    if (b.isActiveAndEnabled) Engine.Message(b, "OnDisable");
-                    if (b.awoken) Engine.Message(b, "OnDestroy");
-                }
+                foreach (MonoBehaviour b in Behaviours().ToList()) TearDown(b);
             }
             transform.SetParent(null);
             Engine.roots.Remove(this);
@@ -204,7 +208,7 @@ namespace UnityEngine
             if (newParent == parentField) return;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
-            List<(MonoBehaviour, bool)> before = gameObject.Behaviours().Select(b => (b, b.isActiveAndEnabled)).ToList();
+            List<(MonoBehaviour, bool)> before = gameObject.ActiveStates();
             if (parentField != null) parentField.children.Remove(this);
             else Engine.roots.Remove(gameObject);
             parentField = newParent;

@@ -137,13 +137,7 @@ namespace UnityEngine
             }
             if (t.IsValueType || value.GetType().IsValueType) return value;
             if (Serializer.IsList(value.GetType(), out Type element))
-            {
-                var items = ((IEnumerable)value).Cast<object>().Select(x => Copy(x, element, map)).ToList();
-                if (value is Array) { Array arr = Array.CreateInstance(element, items.Count); for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i); return arr; }
-                var list = (IList)Activator.CreateInstance(value.GetType());
-                foreach (object o in items) list.Add(o);
-                return list;
-            }
+                return Serializer.MakeList(value.GetType(), element, ((IEnumerable)value).Cast<object>().Select(x => Copy(x, element, map)).ToList());
             if (!value.GetType().IsSerializable) return value;
             object copy = Activator.CreateInstance(value.GetType(), true);
             foreach (FieldInfo f in Serializer.Fields(value.GetType())) f.SetValue(copy, Copy(f.GetValue(value), f.FieldType, map));

@@ -33,6 +33,15 @@ namespace UnityEngine
             return element != null;
         }
 
+        /// <summary>An array or a List of type t holding the items.</summary>
+        internal static object MakeList(Type t, Type element, List<object> items)
+        {
+            if (t.IsArray) { Array arr = Array.CreateInstance(element, items.Count); for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i); return arr; }
+            var list = (IList)Activator.CreateInstance(t);
+            foreach (object o in items) list.Add(o);
+            return list;
+        }
+
         /// <summary>Fills target's serialized fields from a JSON object; resolve reads references (prefabs only).</summary>
         internal static void ReadInto(object target, JsonElement json, Func<JsonElement, Type, object> resolve)
         {
@@ -68,14 +77,7 @@ namespace UnityEngine
                 float[] n = v.EnumerateArray().Select(e => e.GetSingle()).ToArray();
                 return t == typeof(Vector3) ? new Vector3(n[0], n[1], n[2]) : (object)new Vector2(n[0], n[1]);
             }
-            if (IsList(t, out Type element))
-            {
-                var items = v.EnumerateArray().Select(e => Read(e, element, null, resolve)).ToList();
-                if (t.IsArray) { Array arr = Array.CreateInstance(element, items.Count); for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i); return arr; }
-                var list = (IList)Activator.CreateInstance(t);
-                foreach (object o in items) list.Add(o);
-                return list;
-            }
+            if (IsList(t, out Type element)) return MakeList(t, element, v.EnumerateArray().Select(e => Read(e, element, null, resolve)).ToList());
             object obj = existing ?? Activator.CreateInstance(t, true);
             ReadInto(obj, v, resolve);
             return obj;
