@@ -42,7 +42,17 @@ public class ARTests
         Assert.Contains("VideoBtn", run[3]);
         Assert.DoesNotContain("ProfileBtn", run[7]);
         Assert.DoesNotContain("VideoBtn", run[7]);
+        Assert.DoesNotContain("VideoControl", run[7]);
         Assert.Contains("  Alarm(Clone)", run[7]);
+    }
+
+    [Fact]
+    public void ACardFoundOnALaterVisitOfTheSceneShowsItsModelAndPanel()
+    {
+        string[] run = App.Run(AR(), "found hydrant", "wait 2", Panel + "ReturnBtn", "call UnityEngine.SceneManagement.SceneManager LoadScene 0", "wait 1",
+            "call UnityEngine.SceneManagement.SceneManager LoadScene 1", "wait 1", "found extinguisher", "wait 2.5", "tree");
+        Assert.Contains("  Extinguisher(Clone)", run[10]);
+        Assert.Contains("ARModelPanel  [CanvasGroup", run[10]);
     }
 
     [Fact]
@@ -85,8 +95,8 @@ public class ARTests
     {
         string[] run = App.Run(AR(), "found extinguisher", "wait 1.5", Panel + "Main1/ProfileBtn", "wait 0.4", "tree",
             Panel + "Main1/ProfileBtn", "wait 0.4", "tree",
-            Panel + "VideoControl/PlayOrPauseBtn", "tree", Panel + "VideoControl/PlayOrPauseBtn", "tree",
-            Panel + "VideoControl/PlayOrPauseBtn", "tree", Panel + "VideoControl/VideoSlider");
+            Panel + "Main1/VideoBtn/VideoControl/PlayOrPauseBtn", "tree", Panel + "Main1/VideoBtn/VideoControl/PlayOrPauseBtn", "tree",
+            Panel + "Main1/VideoBtn/VideoControl/PlayOrPauseBtn", "tree", Panel + "Main1/VideoBtn/VideoControl/VideoSlider");
         Assert.Contains("ProfileBtn  [scale=(1.20, 1.20, 1.20); Image profile_clicked; Button]", run[5]);
         Assert.Contains("  ExtinguisherProfile(Clone)", run[5]);
         Assert.DoesNotContain("  Extinguisher(Clone)", run[5]);

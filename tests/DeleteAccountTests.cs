@@ -66,6 +66,7 @@ public class DeleteAccountTests
         Assert.Contains("Text \"验证码错误\"]", run[16]);
         Assert.Contains("注销成功", run[20]);
         Assert.Contains("Main3", run[21]);
+        Assert.Contains("ErrorTip  [Text \"注销成功\"", run[21]);
         Assert.Contains("[scene] LoginScene", run[22]);
         Assert.DoesNotContain("13800000000", gateway.accounts.Keys);
 

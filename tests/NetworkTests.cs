@@ -203,6 +203,19 @@ public class NetworkTests
     }
 
     [Fact]
+    public void ADownloadCutOffIsNotInstalledAndItsTmpIsKept()
+    {
+        var gateway = App.StartGateway("1.1.0");
+        gateway.appFile = new byte[9000000];
+        string data = App.NewDataFolder();
+        App.onComment = line => { System.Threading.Thread.Sleep(500); gateway.Stop(); return line; };
+        string[] run = App.Run(App.Options(gateway, data), "wait 1.5", "click Canvas/NewVersionPanel/Main/UpgradeBtn", "# the gateway stops half a second later", "wait 0.3", "tree");
+        Assert.Contains("HintText  [Text \"下载失败，请重试\"]", run[4]);
+        Assert.DoesNotContain("MyInstallApkLibrary", run[3]);
+        Assert.True(File.Exists(Path.Combine(data, "ExampleFireAR.apk.tmp")));
+    }
+
+    [Fact]
     public void TheTestHttpScriptsPostTheirFormAndLoadTenImages()
     {
         var gateway = App.StartGateway();

@@ -170,11 +170,14 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
 
-            List<MonoBehaviour> live = LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            List<GameObject> active = LiveObjects().Where(g => g.activeInHierarchy).ToList();
+            List<MonoBehaviour> live = active.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
             foreach (MonoBehaviour b in live)
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Message(b, "Start"); }
             foreach (MonoBehaviour b in live)
                 if (b.started && b.isActiveAndEnabled) Message(b, "Update");
+            foreach (Animation a in active.SelectMany(g => g.components.OfType<Animation>()).ToList())
+                if (a.enabled) a.Update();
 
             foreach (Coroutine c in coroutines.ToArray())
             {

@@ -192,7 +192,7 @@ namespace UnityEngine
 
         public bool isPlaying => states.Values.Any(s => s.enabled && s.speed != 0);
 
-        void Update()
+        internal void Update()
         {
             foreach (AnimationState s in states.Values.Where(s => s.enabled))
             {

@@ -40,7 +40,7 @@ namespace FENVENIA.Framework
 
         /// <summary>
         /// Writes to localPath + ".tmp"; progress gets the lengths, complete the HTTP code (200, or
-        /// 206 when a .tmp was resumed).
+        /// 206 when a .tmp was resumed; 0 when the connection failed or was cut off).
         /// </summary>
         public void DownloadFile(string download_url, string localPath_url, int timeout, Action<SDownloadFileResult> progress, Action<int> complete)
         {
@@ -73,7 +73,7 @@ namespace FENVENIA.Framework
             {
                 progress(handler.GetResult());
             }
-            complete((int)request.responseCode);
+            complete(request.isNetworkError ? 0 : (int)request.responseCode);
             request.Dispose();
         }
 
