@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class CameraSipn : MonoBehaviour
 {
-    private Transform target;
     private Vector3 startPosition;
     private Quaternion startRotation;
 
@@ -18,7 +17,6 @@ public class CameraSipn : MonoBehaviour
 
     public void SetTarget(Transform target)
     {
-        this.target = target;
         transform.LookAt(target);
     }
 

@@ -133,14 +133,14 @@ public class ComponentTests
     {
         string[] run = App.Run(Scene(0), "add Up MoveTool", "set Up MoveTool thisMoveType World_Up", "add Self MoveTool", "set Self MoveTool thisMoveType Self_Forward",
             "set Self Transform localRotation 0,90,0", "add Custom MoveTool", "set Custom MoveTool direction 1,0,2", "set Custom MoveTool thisSpace World",
-            "add X RotateTool", "set X RotateTool RotateAxis AxisX", "set X RotateTool angle 45", "add Y RotateTool", "set Y RotateTool angle 45",
+            "add X RotateTool", "set X Transform localRotation 0,90,0", "set X RotateTool RotateAxis AxisX", "set X RotateTool angle 45", "add Y RotateTool", "set Y RotateTool angle 45",
             "add Z RotateTool", "set Z RotateTool RotateAxis AxisZ", "set Z RotateTool angle 45", "wait 1", "tree");
-        Assert.Contains("Up  [pos=(0.00, 2.50, 0.00)]", run[18]);
-        Assert.Contains("Self  [pos=(2.50, 0.00, 0.00)", run[18]);
-        Assert.Contains("Custom  [pos=(2.50, 0.00, 5.00)]", run[18]);
-        Assert.Contains("X  [rot=(45.00, 0.00, 0.00)]", run[18]);
-        Assert.Contains("Y  [rot=(0.00, 45.00, 0.00)]", run[18]);
-        Assert.Contains("Z  [rot=(0.00, 0.00, 45.00)]", run[18]);
+        Assert.Contains("Up  [pos=(0.00, 2.50, 0.00)]", run[19]);
+        Assert.Contains("Self  [pos=(2.50, 0.00, 0.00)", run[19]);
+        Assert.Contains("Custom  [pos=(2.50, 0.00, 5.00)]", run[19]);
+        Assert.Contains("X  [rot=(45.00, 90.00, 0.00)]", run[19]);
+        Assert.Contains("Y  [rot=(0.00, 45.00, 0.00)]", run[19]);
+        Assert.Contains("Z  [rot=(0.00, 0.00, 45.00)]", run[19]);
     }
 
     [Theory]

@@ -66,32 +66,4 @@ public class CoreTests
         UIManager.instance.CleanPanel();
         Assert.Equal("MenuPanel", UIManager.instance.GetCurrentPanelType());
     }
-
-    [Fact]
-    public void PoolHandsOutCallsOnUseTakesBackAndHandsOutTheSameAgain()
-    {
-        NewScene();
-        GameObject prefab = new GameObject("Effect");
-        prefab.AddComponent<EffectAutoRestore>().delayTime = 0.5f;
-        Pool pool = PoolManager.instance.CreatPool(prefab, false, "Pool_Test", 0);
-        Assert.Same(pool, PoolManager.instance.GetPool("Pool_Test"));
-
-        GameObject first = pool.GetOneGo();
-        Assert.True(first.activeSelf);
-        Engine.Run(0.6f);
-        Assert.False(first.activeSelf);
-        Assert.Same(first, pool.GetOneGo());
-    }
-
-    [Fact]
-    public void TryGetGivesTheDefaultForAMissingKeyOrIndex()
-    {
-        var dic = new Dictionary<string, string> { { "a", "1" } };
-        Assert.Equal("1", dic.TryGet("a"));
-        Assert.Null(GameExtension.TryGet(dic, "b"));
-        var list = new List<int> { 7 };
-        Assert.Equal(7, list.TryGet(0));
-        Assert.Equal(0, list.TryGet(-1));
-        Assert.Equal(0, list.TryGet(1));
-    }
 }

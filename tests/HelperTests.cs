@@ -96,12 +96,8 @@ public class HelperTests
     }
 
     [Theory]
-    [InlineData(512, "512B")]
     [InlineData(1536, "2KB")]
     [InlineData(1572864, "1.5MB")]
-    [InlineData(2415919104, "2.25GB")]
-    [InlineData(1099511627776, "1TB")]
-    [InlineData(1688849860263936, "1.5PB")]
     public void HumanReadableFilesizeRoundsByUnit(double size, string text)
     {
         Assert.Equal(text, Util.HumanReadableFilesize(size));

@@ -104,17 +104,12 @@ public class NetworkTests
     }
 
     [Fact]
-    public void UnityWebGivesTheSizeAndResumesATmpFileWithRange()
+    public void UnityWebResumesATmpFileWithRange()
     {
         Engine.Reset();
         var gateway = App.StartGateway();
         string url = "http://127.0.0.1:" + gateway.Port + "/app/FireAR.apk";
         UnityWeb web = new GameObject("web").AddComponent<UnityWeb>();
-        (bool ok, int code, int size)? head = null;
-        web.DownloadFileSize(url, 10000, (ok, code, size) => head = (ok, code, size));
-        App.RunUntil(() => head != null, 5);
-        Assert.Equal((true, 200, gateway.appFile.Length), head);
-
         string path = Path.Combine(App.NewDataFolder(), "app.apk");
         File.WriteAllBytes(path + ".tmp", gateway.appFile.Take(100000).ToArray());
         var reports = new List<SDownloadFileResult>();

@@ -74,7 +74,6 @@ commands: wait SECONDS | tree | click PATH | type PATH TEXT | key KEYCODE | drag
                 tracker.transform.SetParent(builder.transform);
                 device.transform.SetParent(builder.transform);
                 builder.ImageTrackerBehaviours.Add(tracker);
-                builder.CameraDeviceBehaviours.Add(device);
                 var arCamera = new GameObject("ARCamera").AddComponent<EasyAR.ARCamera>();
                 arCamera.cameraDevice = device;
                 arCamera.arCamera = arCamera.transform;

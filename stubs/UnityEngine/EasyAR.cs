@@ -58,7 +58,6 @@ namespace EasyAR
     public class ImageTrackerBaseBehaviour : MonoBehaviour
     {
         internal readonly List<ImageTargetBaseBehaviour> targets = new List<ImageTargetBaseBehaviour>();
-        public IReadOnlyList<ImageTargetBaseBehaviour> Targets => targets;
 
         ImageTargetBaseBehaviour Target(string imageName) =>
             targets.FirstOrDefault(t => t != null && (t.Path == imageName || t.Path.EndsWith("/" + imageName)));
@@ -95,7 +94,6 @@ namespace EasyAR
     {
         public static ARBuilder Instance { get; private set; }
         public List<ImageTrackerBaseBehaviour> ImageTrackerBehaviours = new List<ImageTrackerBaseBehaviour>();
-        public List<CameraDeviceBaseBehaviour> CameraDeviceBehaviours = new List<CameraDeviceBaseBehaviour>();
         void Awake() => Instance = this;
     }
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 
@@ -45,12 +44,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => (float)Engine.clock.Elapsed.TotalSeconds;
         public static float timeScale { get; set; } = 1;
-        public static int frameCount { get; internal set; }
     }
 
     /// <summary>The engine's side of the host: the host builds scenes and calls Frame or Run.</summary>
@@ -59,14 +55,10 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
-        internal static readonly Stopwatch clock = Stopwatch.StartNew();
-        internal static bool buildingAsset;
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>Called once a frame, after the scripts' Update and coroutines (LeanTween, input).</summary>
         public static event Action<float> OnFrame;
-        /// <summary>Called at the end of a frame in which the input of that frame was read.</summary>
-        public static event Action OnEndOfFrame;
         /// <summary>Frames follow the wall clock (sleeping between them) when true, or while a web request runs; else they run at once.</summary>
         public static bool RealTime = true;
         public static float FrameSeconds = 1f / 50;
@@ -164,8 +156,6 @@ namespace UnityEngine
         /// <summary>Runs one frame of dt seconds (scaled by Time.timeScale).</summary>
         public static void Frame(float dt)
         {
-            Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -197,7 +187,6 @@ namespace UnityEngine
             }
 
             OnFrame?.Invoke(dt);
-            OnEndOfFrame?.Invoke();
             SceneManagement.SceneManager.LoadPending();
         }
 

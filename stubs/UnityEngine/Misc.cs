@@ -19,7 +19,6 @@ namespace UnityEngine
         /// <summary>Every line the scripts log; the host prints them, tests read them.</summary>
         public static event Action<string> OnLog;
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Write("[warning] " + message);
         public static void LogError(object message) => Write("[error] " + message);
         static void Write(string line)
         {
@@ -32,7 +31,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string version { get; set; } = "1.0.0";
-        public static string productName { get; set; } = "FireAR";
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.ChineseSimplified;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -123,7 +121,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
     public class AudioClip : Object { public float length = 1; }
     public class Texture : Object { public int width, height; }
@@ -142,12 +139,11 @@ namespace UnityEngine
         public bool loop, playOnAwake;
         public float volume = 1;
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
-        public void PlayOneShot(AudioClip clip) { isPlaying = true; Debug.Log("[audio] PlayOneShot " + clip.name); }
-        public void Play() { isPlaying = true; Debug.Log("[audio] Play " + clip?.name); }
-        public void Pause() { isPlaying = false; Debug.Log("[audio] Pause"); }
-        public void UnPause() { isPlaying = true; Debug.Log("[audio] UnPause"); }
-        public void Stop() { isPlaying = false; Debug.Log("[audio] Stop"); }
+        public void PlayOneShot(AudioClip clip) => Debug.Log("[audio] PlayOneShot " + clip.name);
+        public void Play() => Debug.Log("[audio] Play " + clip?.name);
+        public void Pause() => Debug.Log("[audio] Pause");
+        public void UnPause() => Debug.Log("[audio] UnPause");
+        public void Stop() => Debug.Log("[audio] Stop");
     }
 
     public class AnimationState
@@ -189,8 +185,6 @@ namespace UnityEngine
             Debug.Log("[animation] " + gameObject.name + " plays " + name + " at " + s.time.ToString("F2") + " speed " + s.speed);
             return true;
         }
-
-        public bool isPlaying => states.Values.Any(s => s.enabled && s.speed != 0);
 
         internal void Update()
         {

@@ -37,7 +37,6 @@ namespace UnityEngine
         public bool isDone => request.isDone;
         public string error => request.isDone ? request.error : null;
         public string text => request.downloadHandler.text;
-        public byte[] bytes => request.downloadHandler.data;
         public void Dispose() => request.Dispose();
     }
 }
@@ -66,21 +65,15 @@ namespace UnityEngine.Networking
         public DownloadHandlerScript(byte[] preallocatedBuffer) { }
         protected virtual bool ReceiveData(byte[] data, int dataLength) => true;
         protected virtual void ReceiveContentLength(int contentLength) { }
-        protected virtual void CompleteContent() { }
         internal override void OnLength(int length) => ReceiveContentLength(length);
         internal override bool OnData(byte[] chunk) => ReceiveData(chunk, chunk.Length);
-        internal override void OnComplete() => CompleteContent();
     }
 
     public class DownloadHandlerTexture : DownloadHandler
     {
         public static Texture2D GetContent(UnityWebRequest www) => new Texture2D { name = www.url, width = www.downloadHandler.data.Length > 0 ? 1 : 0 };
     }
-    public class AssetBundle : Object { }
-    public class DownloadHandlerAssetBundle : DownloadHandler
-    {
-        public static AssetBundle GetContent(UnityWebRequest www) => new AssetBundle { name = www.url };
-    }
+    public class DownloadHandlerAssetBundle : DownloadHandler { }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
@@ -106,10 +99,8 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError => responseCode >= 400;
-        public ulong downloadedBytes { get; private set; }
 
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
-        readonly Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         readonly ConcurrentQueue<byte[]> chunks = new ConcurrentQueue<byte[]>();
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         volatile bool transferDone;
@@ -125,7 +116,6 @@ namespace UnityEngine.Networking
         }
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Head(string url) => new UnityWebRequest(url, "HEAD");
         public static UnityWebRequest Post(string url, WWWForm form)
         {
             var r = new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(form.data));
@@ -134,7 +124,6 @@ namespace UnityEngine.Networking
         }
 
         public void SetRequestHeader(string name, string value) => requestHeaders[name] = value;
-        public string GetResponseHeader(string name) => responseHeaders.TryGetValue(name, out string v) ? v : null;
 
         /// <summary>The url with a host of the hosts setting put in its place; null for a host elsewhere.</summary>
         public static string Route(string url)
@@ -170,7 +159,6 @@ namespace UnityEngine.Networking
                     }
                 if (timeout > 0) cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
                 using HttpResponseMessage response = await client.SendAsync(message, HttpCompletionOption.ResponseHeadersRead, cancel.Token);
-                foreach (var h in response.Headers.Concat(response.Content.Headers)) responseHeaders[h.Key] = string.Join(",", h.Value);
                 contentLength = response.Content.Headers.ContentLength ?? -1;
                 responseCode = (long)response.StatusCode;
                 if (responseCode >= 400) error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
@@ -200,7 +188,6 @@ namespace UnityEngine.Networking
                 }
                 while (r.chunks.TryDequeue(out byte[] chunk))
                 {
-                    r.downloadedBytes += (ulong)chunk.Length;
                     if (r.downloadHandler != null && !r.downloadHandler.OnData(chunk)) { r.Abort(); r.error = "Cancelled by script"; }
                 }
                 if (finished)

@@ -56,7 +56,7 @@ namespace UnityEngine
         public GameObject gameObject => this;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, Engine.buildingAsset) { }
+        public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -312,11 +312,9 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Engine.coroutines.Remove(routine);
         public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T));
     }
 }

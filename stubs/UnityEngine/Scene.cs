@@ -49,8 +49,6 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         static string Args(object[] args) => string.Join(", ", args.Select(a => a is AndroidJavaObject j ? j.className : "\"" + a + "\""));
         public void Call(string methodName, params object[] args) => Debug.Log("[device] " + className + "." + methodName + "(" + Args(args) + ")");
-        public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
-        public void CallStatic(string methodName, params object[] args) => Call(methodName, args);
         public T GetStatic<T>(string fieldName) => (T)Activator.CreateInstance(typeof(T), className + "." + fieldName, new object[0]);
         public void Dispose() { }
     }

@@ -141,11 +141,6 @@ namespace UnityEngine
             using JsonDocument doc = JsonDocument.Parse(json);
             return Serializer.Read(doc.RootElement, type, null, null);
         }
-        public static void FromJsonOverwrite(string json, object target)
-        {
-            using JsonDocument doc = JsonDocument.Parse(json);
-            Serializer.ReadInto(target, doc.RootElement, null);
-        }
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint)
         {

@@ -21,7 +21,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<PersistentCall> persistentCalls = new List<PersistentCall>();
-        public int GetPersistentEventCount() => persistentCalls.Count;
 
         protected void InvokePersistent()
         {
@@ -41,7 +40,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke()
         {
@@ -94,7 +92,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
-        public Color color = Color.white;
     }
     public class Text : Graphic
     {

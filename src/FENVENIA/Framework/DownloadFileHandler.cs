@@ -44,10 +44,7 @@ namespace FENVENIA.Framework
             this.handler = handler;
         }
     }
-}
 
-namespace FENVENIA.Framework
-{
     /// <summary>
     /// Appends the body to a file that already holds offset bytes.
     /// </summary>
