@@ -166,7 +166,7 @@ namespace UnityEngine
                 if (!b.started && b.isActiveAndEnabled) { b.started = true; Message(b, "Start"); }
             foreach (MonoBehaviour b in live)
                 if (b.started && b.isActiveAndEnabled) Message(b, "Update");
-            foreach (Animation a in active.SelectMany(g => g.components.OfType<Animation>()).ToList())
+            foreach (Animation a in active.SelectMany(g => g.components.OfType<Animation>()))
                 if (a.enabled) a.Update();
 
             foreach (Coroutine c in coroutines.ToArray())

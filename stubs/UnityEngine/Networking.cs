@@ -53,7 +53,6 @@ namespace UnityEngine.Networking
         public string text => Encoding.UTF8.GetString(received.ToArray());
         internal virtual void OnLength(int length) { }
         internal virtual bool OnData(byte[] chunk) { received.Write(chunk, 0, chunk.Length); return true; }
-        internal virtual void OnComplete() { }
         public void Dispose() { }
     }
     public class DownloadHandlerBuffer : DownloadHandler { }
@@ -193,7 +192,6 @@ namespace UnityEngine.Networking
                 if (finished)
                 {
                     running.Remove(r);
-                    r.downloadHandler?.OnComplete();
                     r.isDone = true;
                 }
             }
