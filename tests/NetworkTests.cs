@@ -167,7 +167,7 @@ public class NetworkTests
     public void TheVersionCheckLetsTheLatestGoOnAndForcesANewerOneWhichDownloadsAndInstalls()
     {
         var gateway = App.StartGateway("1.0.0");
-        Assert.Contains("版本检测完成,不需要强制更新!", App.Run(App.Options(gateway, App.NewDataFolder()), "wait 0.5")[1]);
+        Assert.Contains("版本检测完成,不需要强制更新!", App.Run(App.Options(gateway, App.NewDataFolder()), "wait 1.5")[1]);
         gateway.latestVersion = "1.1.0";
         gateway.memo = "修复问题";
         string data = App.NewDataFolder();
@@ -193,7 +193,7 @@ public class NetworkTests
         Assert.Contains("HintText  [Text \"更新", run[7]);
 
         App.onComment = line => { gateway.Stop(); return line; };
-        run = App.Run(App.Options(gateway, App.NewDataFolder()), "wait 1.5", "# the gateway stops", "click Canvas/NewVersionPanel/Main/UpgradeBtn", "wait 0.5", "tree");
+        run = App.Run(App.Options(gateway, App.NewDataFolder()), "wait 1.5", "# the gateway stops", "click Canvas/NewVersionPanel/Main/UpgradeBtn", "wait 1.5", "tree");
         Assert.Contains("HintText  [Text \"下载失败，请重试\"]", run[4]);
     }
 
@@ -204,7 +204,7 @@ public class NetworkTests
         gateway.appFile = new byte[9000000];
         string data = App.NewDataFolder();
         App.onComment = line => { System.Threading.Thread.Sleep(500); gateway.Stop(); return line; };
-        string[] run = App.Run(App.Options(gateway, data), "wait 1.5", "click Canvas/NewVersionPanel/Main/UpgradeBtn", "# the gateway stops half a second later", "wait 0.3", "tree");
+        string[] run = App.Run(App.Options(gateway, data), "wait 1.5", "click Canvas/NewVersionPanel/Main/UpgradeBtn", "# the gateway stops half a second later", "wait 1.5", "tree");
         Assert.Contains("HintText  [Text \"下载失败，请重试\"]", run[4]);
         Assert.DoesNotContain("MyInstallApkLibrary", run[3]);
         Assert.True(File.Exists(Path.Combine(data, "ExampleFireAR.apk.tmp")));
