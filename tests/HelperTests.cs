@@ -58,6 +58,10 @@ public class HelperTests
         Assert.Equal(Fill(127), modulus[1..]);
         Assert.Equal(64, Convert.FromBase64String(Between(converted, "P")).Length);
         Assert.Equal(Part(128), Between(converted, "D"));
+
+        string key2048 = new System.Security.Cryptography.RSACryptoServiceProvider(2048).ToXmlString(true);
+        string public2048 = key2048.Split("<P>")[0] + "</RSAKeyValue>";
+        Assert.Equal("火", RsaHelper.Decrypt(RsaHelper.Encrypt("火", public2048), RsaHelper.ConvertRsaXmlBitValue(key2048)));
     }
 
     static byte[] Fill(int n)
@@ -78,6 +82,9 @@ public class HelperTests
         File.WriteAllText(plain, new string('火', 300));
         string publicXml = RsaHelper.GetPublicKey(), privateXml = RsaHelper.GetPrivateKey();
         helper.Encrypt(plain, cipher, publicXml);
+        byte[] sealedByte = helper.Encrypt(new byte[] { 7 }, publicXml);
+        Assert.Equal(privateXml, RsaHelper.GetPrivateKey());
+        Assert.Equal(new byte[] { 7 }, helper.Decrypt(sealedByte, privateXml));
         helper.Decrypt(cipher, back, privateXml);
         Assert.NotEqual(File.ReadAllBytes(plain), File.ReadAllBytes(cipher));
         Assert.Equal(File.ReadAllText(plain), File.ReadAllText(back));

@@ -69,7 +69,7 @@ namespace RSAHelper
 
             // A separate local provider is used, so the shared static key is not replaced by the
             // imported one.
-            RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
+            using RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
 
             //导入公钥
             rsa.FromXmlString(publicKey);
@@ -96,11 +96,14 @@ namespace RSAHelper
             if (Rsa == null)
                 Rsa = new RSACryptoServiceProvider();
 
+            // Local provider, so the shared static key stays as it was.
+            using RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
+
             //导入公钥
-            Rsa.FromXmlString(publicKey);
+            rsa.FromXmlString(publicKey);
 
             //开始加密  
-            byte[] encryptResult = Rsa.Encrypt(source, false);
+            byte[] encryptResult = rsa.Encrypt(source, false);
 
             return encryptResult;
         }
@@ -117,17 +120,20 @@ namespace RSAHelper
             if (Rsa == null)
                 Rsa = new RSACryptoServiceProvider();
 
+            // Local provider, so the shared static key stays as it was.
+            using RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
+
             //导入公钥
-            Rsa.FromXmlString(publicKey);
+            rsa.FromXmlString(publicKey);
 
             // Each plaintext block is encrypted on its own and the ciphertext blocks are written
             // back to back.
-            FileStream file = new FileStream(inFileName, FileMode.Open, FileAccess.Read);  // 打开指定的明文文件
-            FileStream outstr = new FileStream(outFileName, FileMode.Create, FileAccess.Write); // 加密结果写入到的目标文件
+            using FileStream file = new FileStream(inFileName, FileMode.Open, FileAccess.Read);  // 打开指定的明文文件
+            using FileStream outstr = new FileStream(outFileName, FileMode.Create, FileAccess.Write); // 加密结果写入到的目标文件
             outstr.SetLength(0);  // 设置该目标文件的长度为 0
             // PKCS#1 v1.5 padding takes 11 bytes, e.g. a 1024-bit key gives 128 - 11 = 117 bytes
             // per block.
-            int blockSize = Rsa.KeySize / 8 - 11; // 每组可加密的最大字节数
+            int blockSize = rsa.KeySize / 8 - 11; // 每组可加密的最大字节数
             byte[] block = new byte[blockSize]; // 分块加密的缓冲区
             long offset = 0; // 明文文件的读取指针偏移量    
             long TailLength = file.Length;  // 明文文件总长度
@@ -139,7 +145,7 @@ namespace RSAHelper
                 int blockLen = file.Read(block, 0, blockSize);
                 byte[] data = new byte[blockLen];
                 Array.Copy(block, data, blockLen);
-                byte[] outBuffer = Rsa.Encrypt(data, false);
+                byte[] outBuffer = rsa.Encrypt(data, false);
                 outstr.Write(outBuffer, 0, outBuffer.Length);
                 offset += blockLen;
             }
@@ -162,7 +168,7 @@ namespace RSAHelper
                 Rsa = new RSACryptoServiceProvider();
 
             // Local provider, so the shared static key stays as it was.
-            RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
+            using RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
 
             //导入密钥
             rsa.FromXmlString(privateKey);
@@ -189,11 +195,14 @@ namespace RSAHelper
             if (Rsa == null)
                 Rsa = new RSACryptoServiceProvider();
 
+            // Local provider, so the shared static key stays as it was.
+            using RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
+
             //导入密钥
-            Rsa.FromXmlString(privateKey);
+            rsa.FromXmlString(privateKey);
 
             //开始解密
-            byte[] subTexts = Rsa.Decrypt(source, false);
+            byte[] subTexts = rsa.Decrypt(source, false);
 
             return subTexts;
         }
@@ -210,15 +219,18 @@ namespace RSAHelper
             if (Rsa == null)
                 Rsa = new RSACryptoServiceProvider();
 
-            //导入密钥
-            Rsa.FromXmlString(PrivateKey);
+            // Local provider, so the shared static key stays as it was.
+            using RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
 
-            FileStream file = new FileStream(inFileName, FileMode.Open, FileAccess.Read);  // 打开指定的加密文件
-            FileStream outstr = new FileStream(outFileName, FileMode.Create, FileAccess.Write); // 解密结果写入到的目标文件
+            //导入密钥
+            rsa.FromXmlString(PrivateKey);
+
+            using FileStream file = new FileStream(inFileName, FileMode.Open, FileAccess.Read);  // 打开指定的加密文件
+            using FileStream outstr = new FileStream(outFileName, FileMode.Create, FileAccess.Write); // 解密结果写入到的目标文件
             outstr.SetLength(0);  // 设置该目标文件的长度为 0
             // Each ciphertext block is a full key length, e.g. 128 bytes for a 1024-bit key,
             // matching the encrypt output.
-            int blockSize = Rsa.KeySize / 8; // 每组密文的字节数
+            int blockSize = rsa.KeySize / 8; // 每组密文的字节数
             byte[] block = new byte[blockSize]; // 分块解密的缓冲区
             long offset = 0; // 解密文件（加密结果的文本）的读取指针偏移量    
             long TailLength = file.Length;  // 解密文件（加密结果的文本）的总长度
@@ -229,7 +241,7 @@ namespace RSAHelper
                 int blockLen = file.Read(block, 0, blockSize);
                 byte[] data = new byte[blockLen];
                 Array.Copy(block, data, blockLen);
-                byte[] outBuffer = Rsa.Decrypt(data, false);
+                byte[] outBuffer = rsa.Decrypt(data, false);
                 outstr.Write(outBuffer, 0, outBuffer.Length);
                 offset += blockLen;
             }
@@ -244,26 +256,27 @@ namespace RSAHelper
         {
             //加载xml数据到xml文档对象
             System.Xml.XmlDocument xms = new System.Xml.XmlDocument();
-            // Pads every key component to a fixed byte length so .NET accepts keys whose leading
-            // zero bytes were dropped.
+            // Pads every key component to the byte length of its key size (the modulus length rounded
+            // up to 64 bytes) so .NET accepts keys whose leading zero bytes were dropped.
             xms.LoadXml(key);
+            int keyLength = (Convert.FromBase64String(GetKeyXmlValue(xms, "RSAKeyValue/Modulus")).Length + 63) / 64 * 64;
 
             //获取modulus参数的bit值
-            string modulus = SetXmlBitValue(xms, "RSAKeyValue/Modulus", 128);
+            string modulus = SetXmlBitValue(xms, "RSAKeyValue/Modulus", keyLength);
             //获取exponent参数的bit值
             string exponent = SetXmlBitValue(xms, "RSAKeyValue/Exponent", 3);
             //获取p参数参数的bit值
-            string p = SetXmlBitValue(xms, "RSAKeyValue/P", 64);
+            string p = SetXmlBitValue(xms, "RSAKeyValue/P", keyLength / 2);
             //获取q参数参数的bit值
-            string q = SetXmlBitValue(xms, "RSAKeyValue/Q", 64);
+            string q = SetXmlBitValue(xms, "RSAKeyValue/Q", keyLength / 2);
             //获取dp参数参数的bit值
-            string dp = SetXmlBitValue(xms, "RSAKeyValue/DP", 64);
+            string dp = SetXmlBitValue(xms, "RSAKeyValue/DP", keyLength / 2);
             //获取dq参数参数的bit值
-            string dq = SetXmlBitValue(xms, "RSAKeyValue/DQ", 64);
+            string dq = SetXmlBitValue(xms, "RSAKeyValue/DQ", keyLength / 2);
             //获取inverseq参数参数的bit值
-            string inverseq = SetXmlBitValue(xms, "RSAKeyValue/InverseQ", 64);
+            string inverseq = SetXmlBitValue(xms, "RSAKeyValue/InverseQ", keyLength / 2);
             //获取d参数参数的bit值
-            string D = SetXmlBitValue(xms, "RSAKeyValue/D", 128);
+            string D = SetXmlBitValue(xms, "RSAKeyValue/D", keyLength);
             //重构key
             key = string.Format("<RSAKeyValue><Modulus>{0}</Modulus><Exponent>{1}</Exponent><P>{2}</P><Q>{3}</Q><DP>{4}</DP><DQ>{5}</DQ><InverseQ>{6}</InverseQ><D>{7}</D></RSAKeyValue>", modulus, exponent, p, q, dp, dq, inverseq, D);
             return key;
