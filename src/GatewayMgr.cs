@@ -124,7 +124,7 @@ public class GatewayMgr  {
         JsonData parameters = new JsonData();
         foreach (KeyValuePair<string, string> kvp in mapParams)
         {
-            if (kvp.Value.Contains(":"))
+            if (kvp.Value.StartsWith("{") && kvp.Value.Contains(":"))
             {
                 parameters.SetKeyValue(kvp.Key, JsonMapper.Deserialize(kvp.Value));
             }

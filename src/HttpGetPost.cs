@@ -101,6 +101,7 @@ public class HttpGetPost : PoolObject
             {
                 callbackFailed();
             }
+            Restore();
             yield break;
         }
 

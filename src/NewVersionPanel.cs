@@ -184,11 +184,11 @@ public class NewVersionPanel : BasePanel
         hintText.text = text;
         this.tempSecond = tempSecond;
         tempOnWaitCompleted = OnWaitCompleted;
+        StopCoroutine("IEShowHintText");
         if (tempSecond == 0)
         {
             return;
         }
-        StopCoroutine("IEShowHintText");
         StartCoroutine("IEShowHintText");
     }
 

@@ -25,6 +25,7 @@ public class WarningPanel : BasePanel
     {
         this.OnJiaZaiAction = OnJiaZaiAction;
         isClickJiaZai = false;
+        OnHidePanelAction = null;
     }
     public void OnJiaZaiButtonClick()
     {
@@ -73,7 +74,7 @@ public class WarningPanel : BasePanel
             {
                 OnHidePanelAction();
             }
-            if (OnJiaZaiAction!=null&& isClickJiaZai)
+            else if (OnJiaZaiAction!=null&& isClickJiaZai)
             {
                 OnJiaZaiAction();
             }

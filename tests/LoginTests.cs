@@ -68,10 +68,13 @@ public class LoginTests
     }
 
     [Fact]
-    public void TheVersionCheckWithoutNetworkShowsTheWarning()
+    public void TheVersionCheckWithoutNetworkShowsTheWarningWhoseRetryChecksOnce()
     {
-        string[] run = App.Run(Options(App.NewDataFolder()) + " --net NotReachable", "tree");
+        string[] run = App.Run(Options(App.NewDataFolder()) + " --net NotReachable", "tree", "net ReachableViaLocalAreaNetwork", "click Canvas/WarningPanel/Main/RetryBtn", "wait 0.6",
+            "call WarningPanel StaticShowWarningPanel again", "call UIManager instance.HidePanel WarningPanel", "wait 0.6");
         Assert.Contains("没有联网！！！", run[0]);
         Assert.Contains("WarningPanel  [CanvasGroup", run[1]);
+        Assert.Single(run[4].Split('\n'), l => l.Contains("发送服务端Api请求"));
+        Assert.DoesNotContain("发送服务端Api请求", run[7]);
     }
 }

@@ -24,6 +24,20 @@ public class NetworkTests
         }
     }
 
+    /// <summary>A server that answers every request with an empty body; gives its port.</summary>
+    static int EmptyAnswers()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        Task.Run(async () => { while (true) (await listener.GetContextAsync()).Response.Close(); });
+        return port;
+    }
+
     /// <summary>The lines the scripts log from now on.</summary>
     static List<string> Log()
     {
@@ -35,11 +49,12 @@ public class NetworkTests
     [Fact]
     public void GatewayRequestDataDecryptsToTheApiAndItsParams()
     {
-        string data = GatewayMgr.GetEncryptData("uc/login", new Dictionary<string, string> { { "userMobile", "138" }, { "verify", "{\"verifyValue\":\"42\"}" } });
+        string data = GatewayMgr.GetEncryptData("uc/login", new Dictionary<string, string> { { "userMobile", "138" }, { "verify", "{\"verifyValue\":\"42\"}" }, { "time", "12:30" } });
         string json = AESHelper.AesHelper.Decrypt(data, "YOUR_AES_KEY_16B");
         Assert.Contains("\"api\":\"uc/login\"", json);
         Assert.Contains("\"userMobile\":\"138\"", json);
         Assert.Contains("\"verify\":{\"verifyValue\":\"42\"}", json);
+        Assert.Contains("\"time\":\"12:30\"", json);
         Assert.Equal("[{\"result\":\"000000\"}]", GatewayMgr.DecryptData("[{\"result\":\"000000\"}]"));
         Assert.False(string.IsNullOrEmpty(GatewayMgr.GetEncryptKey()));
     }
@@ -149,7 +164,7 @@ public class NetworkTests
     }
 
     [Fact]
-    public void AWrongPasswordShowsTheGatewaysMessageAndAStoppedGatewayTheNetworkError()
+    public void AWrongPasswordAStoppedGatewayAndAnEmptyAnswerEachShowTheirMessage()
     {
         var gateway = App.StartGateway();
         string options = App.Options(gateway, App.NewDataFolder());
@@ -161,6 +176,11 @@ public class NetworkTests
         run = App.Run(options, "type Canvas/LoginPanel/InputFieldP 123456", "click Canvas/LoginPanel/LoginBtn", "wait 1.5", "tree", "click Canvas/LoginPanel/LoginBtn");
         Assert.Contains("HintText  [Text \"Cannot connect to destination host\"]", run[4]);
         Assert.Contains("发送服务端Api请求", run[5]);
+
+        run = App.Run("--data " + App.NewDataFolder() + " --host gateway.example=127.0.0.1:" + EmptyAnswers(), Agree, "type Canvas/LoginPanel/InputFieldU 13800000000",
+            "type Canvas/LoginPanel/InputFieldP 123456", "click Canvas/LoginPanel/LoginBtn", "wait 1.5", "tree");
+        Assert.Contains("LoginPanel  [CanvasGroup alpha=1.00]", run[6]);
+        Assert.Contains("HintText  [Text \"网络连接超时,请重试！\"]", run[6]);
     }
 
     [Fact]
@@ -180,6 +200,10 @@ public class NetworkTests
         Assert.Contains("ProgressText  [Text \"100%\"]", run[5]);
         Assert.Equal(gateway.appFile, File.ReadAllBytes(Path.Combine(data, "ExampleFireAR.apk")));
         Assert.False(File.Exists(Path.Combine(data, "ExampleFireAR.apk.tmp")));
+
+        run = App.Run(App.Options(gateway, App.NewDataFolder()) + " --host static.example=127.0.0.1:1", "wait 1.5", "tree");
+        Assert.Single(run[1].Split('\n'), l => l.Contains("ok:False"));
+        Assert.Contains("WarningPanel  [CanvasGroup", run[2]);
         gateway.Stop();
     }
 

@@ -139,6 +139,7 @@ namespace briribex
                 {
                     callbackFailed(new UnityWebRequest(url));
                 }
+                Restore();
                 yield break;
             }
 

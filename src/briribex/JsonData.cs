@@ -85,9 +85,20 @@ namespace briribex
 
     public static class JsonMapper
     {
+        /// <summary>
+        /// Null where the text is empty or not JSON.
+        /// </summary>
         public static JsonData ToObject(string json)
         {
-            return new JsonData(LitJson.JsonMapper.ToObject(json));
+            try
+            {
+                LitJson.JsonData data = LitJson.JsonMapper.ToObject(json);
+                return data == null || data.GetJsonType() == LitJson.JsonType.None ? null : new JsonData(data);
+            }
+            catch (LitJson.JsonException)
+            {
+                return null;
+            }
         }
 
         public static JsonData Deserialize(string json)

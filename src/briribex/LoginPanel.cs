@@ -114,6 +114,14 @@ public class LoginPanel : BasePanel
                         ChangeHintText(jsonData[0]["msg"].ToString(), 2);
                     }
                 }
+                else
+                {
+                    OnLoginFailed();
+                }
+            }
+            else
+            {
+                OnLoginFailed();
             }
             isLogining = false;
         },
@@ -172,11 +180,11 @@ public class LoginPanel : BasePanel
         hintText.text = text;
         this.tempSecond = tempSecond;
         tempOnWaitCompleted = OnWaitCompleted;
+        StopCoroutine("IEShowHintText");
         if (tempSecond == 0)
         {
             return;
         }
-        StopCoroutine("IEShowHintText");
         StartCoroutine("IEShowHintText");
     }
     System.Action tempOnWaitCompleted;

@@ -154,6 +154,11 @@ namespace briribex
                         currentCheckVersionState = CheckVersionState.Checked;                      
                     }
                 }
+                else
+                {
+                    Debug.Log("版本检测失败");
+                    currentCheckVersionState = CheckVersionState.Checked;
+                }
             };
             System.Action<UnityWebRequest> OnFailedAction = (res) =>
             {
@@ -196,7 +201,7 @@ namespace briribex
                 else
                 {
                     currentCheckVersionState = CheckVersionState.Checking;
-                    StartGetFileSize();
+                    WarningPanel.StaticShowWarningPanel(StartGetFileSize);
                 }
             });
         }
