@@ -431,7 +431,7 @@ public class ARModelPanel : BasePanel
         Debug.Log("OnVideoSliderPointClick" + slider.value);
 
         //播放器slider时间轴
-        mAnimationState.time = mAnimationState.length * 0.1f;
+        mAnimationState.time = mAnimationState.length * slider.value;
 
 
         // Playback continues at the captured speed after the seek.

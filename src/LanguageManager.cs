@@ -116,7 +116,7 @@ public class LanguageManager : MonoBehaviour
         return senr;
     }
     /// <summary>
-    /// Builds the numbered skin label directly instead of reading the table. Only the key 皮肤
+    /// Builds the numbered skin label; only Korean reads the word from the table. Only the key 皮肤
     /// produces text; any other key returns an empty string.
     /// </summary>
     public static string GetWordBySpecialWord(string chinese, int index)
@@ -126,7 +126,7 @@ public class LanguageManager : MonoBehaviour
         // A null key throws here.
         if (chinese.Equals("皮肤"))
         {
-            // Example for index 3: the three Chinese settings and Korean give 皮肤3; every other
+            // Example for index 3: the three Chinese settings give 皮肤3, Korean 스킨3; every other
             // language gives Skin3.
             switch (currentSystemLanguage)
             {
@@ -140,7 +140,7 @@ public class LanguageManager : MonoBehaviour
                     senr = "皮肤" + index;
                     break;
                 case SystemLanguage.Korean:
-                    senr = "皮肤" + index;
+                    senr = lang.Koren + index;
                     break;
                 case SystemLanguage.English:
                     senr = "Skin" + index;
@@ -244,7 +244,7 @@ public class LanguageManager : MonoBehaviour
             lang.lisWordsClass.Add(ConvertToLanguageClass("通关", "Level Clear", "클리어", "通關"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("露珠币","Dewdrop Coin","이슬","露珠幣"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("拖尾","Trails","트레일링","拖尾"));
-            lang.lisWordsClass.Add(ConvertToLanguageClass("未完成","Imcomplete","미완료","未完成"));
+            lang.lisWordsClass.Add(ConvertToLanguageClass("未完成","Incomplete","미완료","未完成"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("商城","Stores","상점","商城"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("复活道具","Respawning props","부활 아이템","復活道具"));            
             lang.lisWordsClass.Add(ConvertToLanguageClass("技能延长","Extend skill's duration","스킬 연장","技能延長"));
@@ -260,8 +260,7 @@ public class LanguageManager : MonoBehaviour
             lang.lisWordsClass.Add(ConvertToLanguageClass("天气:","Weather:","날씨:","天氣:"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("分数:","Score:","점수:","分數:"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("完成","Complete","클리어","完成"));
-            // This key already appears above with a different English text. Lookups return the
-            // earlier row.
+            // This key already appears above. Lookups return the earlier row.
             lang.lisWordsClass.Add(ConvertToLanguageClass("未完成","Incomplete","미완료","未完成"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("游戏失败", "You fail", "실패","遊戲失敗"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("复活","Respawn","부활","復活"));
@@ -331,8 +330,8 @@ public class LanguageManager : MonoBehaviour
             lang.lisWordsClass.Add(ConvertToLanguageClass("使用十次复活道具", "Use ten Respawning props", "부활 아이템 10번 사용하기", "使用十次復活道具"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("使用十五次复活道具", "Use fifteen Respawning props", "부활 아이템 15번 사용하기", "使用十五次復活道具"));            
             lang.lisWordsClass.Add(ConvertToLanguageClass("进行1次游戏分享", "Share the game once", "게임 공유 1회 하기", "進行1次遊戲分享"));
-            lang.lisWordsClass.Add(ConvertToLanguageClass("进行3次游戏分享", "Share the game twice", "게임 공유 3회 하기", "進行3次遊戲分享"));
-            lang.lisWordsClass.Add(ConvertToLanguageClass("进行5次游戏分享", "Share the game three times", "게임 공유 5회 하기", "進行5次遊戲分享"));
+            lang.lisWordsClass.Add(ConvertToLanguageClass("进行3次游戏分享", "Share the game three times", "게임 공유 3회 하기", "進行3次遊戲分享"));
+            lang.lisWordsClass.Add(ConvertToLanguageClass("进行5次游戏分享", "Share the game five times", "게임 공유 5회 하기", "進行5次遊戲分享"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("进行10次游戏分享", "Share the game ten times", "게임 공유 10회 하기", "進行10次遊戲分享"));
             lang.lisWordsClass.Add(ConvertToLanguageClass("充值", "Recharge", "충전", "充值"));
         }
@@ -365,8 +364,8 @@ public class LanguageManager : MonoBehaviour
             lang.lisWordsClass.Add(ConvertToLanguageClass("给大家带来一款非常棒的中国风重力游戏。", "Bring a wonderful Chinese Style gravity game to everyone.","여러분께 아주 짱인 중국풍 중력 게임을 드립니다.","給大家帶來壹款非常棒的中國風重力遊戲。"));
         }
         // Deleting first makes the append produce a fresh file instead of adding a second JSON
-        // object after the old one. Delete is a no-op for a missing file but throws if the folder
-        // does not exist.
+        // object after the old one. The folder is made first, as Delete throws without it.
+        Directory.CreateDirectory("D://Workspace/helu-language");
         File.Delete("D://Workspace/helu-language/语言包.txt");
         // Field names become JSON keys. Renaming a public field in TheLanguage or LanguageClass
         // stops existing files from filling it.

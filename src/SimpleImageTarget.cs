@@ -346,7 +346,7 @@ public class SimpleImageTarget : ImageTargetBehaviour
         main = go.transform;
 
         previousScale = go.transform.localScale;
-        previousPosition = go.transform.position;
+        previousPosition = go.transform.localPosition;
         previousRotation = go.transform.rotation;
 
         isGenerateARModel = true;
@@ -377,7 +377,7 @@ public class SimpleImageTarget : ImageTargetBehaviour
         }
         else
         {
-            main.position = previousPosition;
+            main.localPosition = previousPosition;
         }
 
 

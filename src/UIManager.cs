@@ -31,7 +31,7 @@ public class UIManager : ManagerBase
     private Dictionary<string, string> panelPathDic;
     #endregion
 
-    private Dictionary<string, BasePanel> dicPanel; //存储提前实例化的面板
+    private Dictionary<string, BasePanel> dicPanel = new Dictionary<string, BasePanel>(); //存储提前实例化的面板
 
     private AllUIPanelInfo_Lua allUIPanelInfo_Lua;
 
@@ -196,6 +196,7 @@ public class UIManager : ManagerBase
 
         //1.链表创建完成，得到这个面板类型
         BasePanel panel = GetPanel(panelType);
+        if (panel == null) return null;
         // Moving the panel to the last sibling draws it above the other children of Canvas.
         panel.transform.SetAsLastSibling();
         //2.继续打开
@@ -244,17 +245,18 @@ public class UIManager : ManagerBase
         dicPanel.TryGetValue(panelType, out hidePanel);
         if (hidePanel == null) return;
         //2.将该panel从链表移除
+        int index = lisPanel.IndexOf(hidePanel);
         lisPanel.Remove(hidePanel);
 
         //3.关闭该页面
         Debug.Log("关闭面板：" + hidePanel.GetUIPanelTypeStr());
         hidePanel.OnExit(onCompleted);
 
-        if (lisPanel.Count <= 0) return;
+        if (index <= 0) return;
         //4.取出再下一个页面，继续
-        BasePanel topPanel = lisPanel[lisPanel.Count - 1];
-        // This mirrors the pause in ShowPanel: the new top is resumed only when the closed panel
-        // had paused it.
+        BasePanel topPanel = lisPanel[index - 1];
+        // This mirrors the pause in ShowPanel: the panel that was beneath the closed one is resumed
+        // only when the closed panel had paused it.
         if (hidePanel.thisWindowsType == UIWindowsType.NonParentPause)
         {
             Debug.Log("继续面板：" + topPanel.GetUIPanelTypeStr());

@@ -89,13 +89,13 @@ public class WatchViedoLimit : MonoBehaviour
      
     private string AddFrequency(FrequencyContent frequencyContent,DateTime currentDateTime,int num = 1)
     {
-        // A watch on the same day increments the count. A watch on a new day stores 0.
+        // A watch on the same day increments the count. A watch on a new day stores 1.
         if (frequencyContent.time.Date == currentDateTime.Date)
         {
             int addFrequency = frequencyContent.frequency + 1;
             return JsonUtility.ToJson(new FrequencyContent(currentDateTime, addFrequency));
         }else 
-            return JsonUtility.ToJson(new FrequencyContent(currentDateTime,0));
+            return JsonUtility.ToJson(new FrequencyContent(currentDateTime,1));
         
 
     }

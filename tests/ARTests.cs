@@ -19,7 +19,7 @@ public class ARTests
     public void AFoundCardShowsItsModelEffectSoundAndPanelsALostOneHidesIt()
     {
         string[] run = App.Run(AR(), "found extinguisher", "wait 0.5", "tree", "wait 1", "tree", "wait 1.2", "tree",
-            "lost extinguisher", "tree", "found extinguisher", "wait 1.5", "tree");
+            "lost extinguisher", "tree", "call ImageTarget(Clone) Transform set_position 3,0,0", "found extinguisher", "wait 1.5", "tree");
         Assert.DoesNotContain("Extinguisher(Clone)", run[3]);
         Assert.Contains("[audio] PlayOneShot extinguisher", run[4]);
         Assert.Contains("ShowARModelEffect(Clone)", run[5]);
@@ -31,7 +31,8 @@ public class ARTests
         Assert.DoesNotContain("ARScanPanel", run[5]);
         Assert.DoesNotContain("ShowARModelEffect(Clone)", run[7]);
         Assert.DoesNotContain("Extinguisher(Clone)", run[9]);
-        Assert.Contains("  Extinguisher(Clone)", run[12]);
+        Assert.Contains("ImageTarget(Clone)  [pos=(3.00, 0.00, 0.00)]\n  Extinguisher(Clone)", run[13]);
+        Assert.DoesNotContain("Extinguisher(Clone)  [pos=", run[13]);
     }
 
     [Fact]
@@ -96,7 +97,7 @@ public class ARTests
         string[] run = App.Run(AR(), "found extinguisher", "wait 1.5", Panel + "Main1/ProfileBtn", "wait 0.4", "tree",
             Panel + "Main1/ProfileBtn", "wait 0.4", "tree",
             Panel + "Main1/VideoBtn/VideoControl/PlayOrPauseBtn", "tree", Panel + "Main1/VideoBtn/VideoControl/PlayOrPauseBtn", "tree",
-            Panel + "Main1/VideoBtn/VideoControl/PlayOrPauseBtn", "tree", Panel + "Main1/VideoBtn/VideoControl/VideoSlider");
+            Panel + "Main1/VideoBtn/VideoControl/PlayOrPauseBtn", "tree", Panel + "Main1/VideoBtn/VideoControl/VideoSlider", "call Canvas/ARModelPanel ARModelPanel mAnimationState.time");
         Assert.Contains("ProfileBtn  [scale=(1.20, 1.20, 1.20); Image profile_clicked; Button]", run[5]);
         Assert.Contains("  ExtinguisherProfile(Clone)", run[5]);
         Assert.DoesNotContain("  Extinguisher(Clone)", run[5]);
@@ -107,6 +108,7 @@ public class ARTests
         Assert.Contains("PlayOrPauseBtn  [Image play; Button]", run[12]);
         Assert.Contains("PlayOrPauseBtn  [Image pause; Button]", run[14]);
         Assert.Contains("OnVideoSliderPointClick0.5", run[15]);
+        Assert.Contains("=> 1.0", run[16]);
     }
 
     [Fact]

@@ -55,7 +55,7 @@ public class ComponentTests
     [Theory]
     [InlineData("ChineseSimplified", "进入", "皮肤3")]
     [InlineData("ChineseTraditional", "進入", "皮肤3")]
-    [InlineData("Korean", "시작", "皮肤3")]
+    [InlineData("Korean", "시작", "스킨3")]
     [InlineData("English", "Enter", "Skin3")]
     [InlineData("French", "Enter", "Skin3")]
     public void LanguageManagerGivesTheWordOfTheSystemLanguage(string language, string word, string skin)
@@ -71,7 +71,10 @@ public class ComponentTests
         string folder = Path.Combine(Directory.GetCurrentDirectory(), "D:", "Workspace", "helu-language");
         Directory.CreateDirectory(folder);
         App.Run(Scene(0, "--platform WindowsEditor"), "add Lang LanguageManager", "wait 0.1");
-        Assert.Equal(File.ReadAllText(Path.Combine(Resources.root, "LanguageConfig.json")).Trim(), File.ReadAllText(Path.Combine(folder, "语言包.txt")));
+        string written = File.ReadAllText(Path.Combine(folder, "语言包.txt"));
+        Assert.Equal(File.ReadAllText(Path.Combine(Resources.root, "LanguageConfig.json")).Trim(), written);
+        Assert.Contains("\"进行3次游戏分享\",\"English\":\"Share the game three times\"", written);
+        Assert.Contains("\"进行5次游戏分享\",\"English\":\"Share the game five times\"", written);
     }
 
     [Fact]
