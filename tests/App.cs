@@ -23,13 +23,20 @@ public static class App
                 ? LoadFromAssemblyPath(Path.Combine(dir, name.Name + ".dll")) : null;
     }
 
-    /// <summary>The gateway stand-in on a free port of this machine; its log is kept.</summary>
-    public static Gateway.Server StartGateway(string latestVersion = null)
+    /// <summary>A port of 127.0.0.1 that nothing listens on now.</summary>
+    public static int FreePort()
     {
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
         int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
+        return port;
+    }
+
+    /// <summary>The gateway stand-in on a free port of this machine; its log is kept.</summary>
+    public static Gateway.Server StartGateway(string latestVersion = null)
+    {
+        int port = FreePort();
         var server = new Gateway.Server { latestVersion = latestVersion, log = new StringWriter() };
         server.accounts["13800000000"] = "123456";
         server.Start(port);

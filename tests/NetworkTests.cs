@@ -27,10 +27,7 @@ public class NetworkTests
     /// <summary>A server that answers every request with an empty body; gives its port.</summary>
     static int EmptyAnswers()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        int port = App.FreePort();
         var listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
