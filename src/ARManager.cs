@@ -117,8 +117,8 @@ public class ARManager:ManagerBase
 
             Debug.Log(string.Format("TargetConfig第{0}个     targetConfig.imagePath:{1}       targetConfig.arPrefabName:{2}", i, targetConfig.imageName,targetConfig.arPrefabName));
             // One image target is instantiated per config entry, all sharing one tracker.
-            GameObject gameObjecttest = Object.Instantiate(simpleImageTarget);
-            gameObjecttest.GetComponent<SimpleImageTarget>().InitTargetConfig(targetConfig, imageTrackerBaseBehaviour);
+            GameObject imageTargetGo = Object.Instantiate(simpleImageTarget);
+            imageTargetGo.GetComponent<SimpleImageTarget>().InitTargetConfig(targetConfig, imageTrackerBaseBehaviour);
 
         }
 

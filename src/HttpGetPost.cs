@@ -127,10 +127,10 @@ public class HttpGetPost : PoolObject
                 www = new WWW(url);
             }
             //给每个请求一个requestWaitTime秒的时间限制，过时没收到回应就销毁当前www，重新请求。
-            DateTime nowTime1 = DateTime.Now;
+            DateTime sendTime = DateTime.Now;
             // Polls every 0.1 s, so a reply is noticed up to about 0.1 s late. With the defaults,
             // a dead server costs about 5 tries × 5 s = 25 s.
-            while ((DateTime.Now - nowTime1).TotalSeconds <= requestWaitTime)
+            while ((DateTime.Now - sendTime).TotalSeconds <= requestWaitTime)
             {
                 yield return new WaitForSeconds(0.1f);
                 if (www.isDone)

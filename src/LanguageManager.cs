@@ -89,31 +89,31 @@ public class LanguageManager : MonoBehaviour
     public static string GetWordByChinese(string chinese)
     {
         LanguageClass lang = dicAllWord.TryGet(chinese);
-        string senr = string.Empty;
+        string word = string.Empty;
         // Chinese and ChineseSimplified both show the simplified column. Every language other than
         // the four listed gets English.
         switch (currentSystemLanguage)
         {           
             case SystemLanguage.ChineseSimplified://简体中文
-                senr = RemakeChinese(lang.Chinese);
+                word = RemakeChinese(lang.Chinese);
                 break;
             case SystemLanguage.Chinese://中文
-                senr = RemakeChinese(lang.Chinese);
+                word = RemakeChinese(lang.Chinese);
                 break;
             case SystemLanguage.ChineseTraditional://繁体中文
-                senr = RemakeChinese(lang.ChineseTraditional);
+                word = RemakeChinese(lang.ChineseTraditional);
                 break;
             case SystemLanguage.Korean:
-                senr = RemakeKoren(lang.Koren);
+                word = RemakeKoren(lang.Koren);
                 break;
             case SystemLanguage.English:                
-                senr = RemakeEnglish(lang.English);
+                word = RemakeEnglish(lang.English);
                 break;
             default:            
-                senr = RemakeEnglish(lang.English);
+                word = RemakeEnglish(lang.English);
                 break;
         }
-        return senr;
+        return word;
     }
     /// <summary>
     /// Builds the numbered skin label; only Korean reads the word from the table. Only the key 皮肤
@@ -121,7 +121,7 @@ public class LanguageManager : MonoBehaviour
     /// </summary>
     public static string GetWordBySpecialWord(string chinese, int index)
     {
-        string senr = string.Empty;
+        string word = string.Empty;
         LanguageClass lang = dicAllWord.TryGet(chinese);
         // A null key throws here.
         if (chinese.Equals("皮肤"))
@@ -131,26 +131,26 @@ public class LanguageManager : MonoBehaviour
             switch (currentSystemLanguage)
             {
                 case SystemLanguage.ChineseSimplified://简体中文
-                    senr = "皮肤" + index;
+                    word = "皮肤" + index;
                     break;
                 case SystemLanguage.Chinese://中文
-                    senr = "皮肤" + index;
+                    word = "皮肤" + index;
                     break;
                 case SystemLanguage.ChineseTraditional://繁体中文
-                    senr = "皮肤" + index;
+                    word = "皮肤" + index;
                     break;
                 case SystemLanguage.Korean:
-                    senr = lang.Koren + index;
+                    word = lang.Koren + index;
                     break;
                 case SystemLanguage.English:
-                    senr = "Skin" + index;
+                    word = "Skin" + index;
                     break;
                 default:
-                    senr = "Skin" + index;
+                    word = "Skin" + index;
                     break;
             }
         }       
-        return senr;
+        return word;
     }
     /// <summary>
     /// Returns its argument unchanged. The three Remake methods are the single place each
@@ -170,13 +170,13 @@ public class LanguageManager : MonoBehaviour
     }
     /// <summary>
     /// The platform check runs at runtime. In player builds this code is present but never calls
-    /// LogStep1.
+    /// WriteLanguageTable.
     /// </summary>
     private void Start()
     {
       if(Application.platform == RuntimePlatform.WindowsEditor|| Application.platform == RuntimePlatform.OSXEditor)
         {
-            LogStep1();
+            WriteLanguageTable();
         }        
     }
 
@@ -185,7 +185,7 @@ public class LanguageManager : MonoBehaviour
     /// on every editor start. Runtime lookups read only the LanguageConfig resource, so this output
     /// has no effect until it is placed as that asset.
     /// </summary>
-    private void LogStep1()
+    private void WriteLanguageTable()
     {
         TheLanguage lang = new TheLanguage();
 
@@ -377,14 +377,14 @@ public class LanguageManager : MonoBehaviour
     /// Arguments are simplified, English, Korean, traditional, which is not the field order.
     /// Swapping two strings still compiles, so check each call by column.
     /// </summary>
-    private LanguageClass ConvertToLanguageClass(string Chinese, string English,string Koren, string ChineseTraditional1)
+    private LanguageClass ConvertToLanguageClass(string Chinese, string English,string Koren, string ChineseTraditional)
     {
         LanguageClass lang = new LanguageClass
         {
             Chinese = Chinese,
             English = English,
             Koren = Koren,
-            ChineseTraditional = ChineseTraditional1
+            ChineseTraditional = ChineseTraditional
         };
         return lang;
     }
@@ -398,7 +398,7 @@ public class LanguageManager : MonoBehaviour
 public class TheLanguage
 {
     /// <summary>
-    /// Initialised so LogStep1 can add rows to a new instance without extra setup.
+    /// Initialised so WriteLanguageTable can add rows to a new instance without extra setup.
     /// </summary>
     public List<LanguageClass> lisWordsClass = new List<LanguageClass>();
 }
