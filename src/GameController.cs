@@ -49,7 +49,7 @@ public class GameController : MonoBehaviour {
 
         //屏幕适配
         //计算当前显示比例
-        aspectRatio = (float)Screen.width / (float)Screen.height;
+        aspectRatio = (float)Screen.width / Screen.height;
         // This is the 16:9 reference ratio. For example, a 2400x1080 screen gives aspectRatio
         // 2.2222, so bili = 1.25. Values below 1 mean narrower than 16:9.
         preAspectRatio = 1.7777778f;

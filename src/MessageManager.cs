@@ -20,10 +20,9 @@ public class MessageManager
             Type t = Type.GetType(mt.ToString());
             if (t == null)
                 continue;
-            object so = Activator.CreateInstance(t);
             // Throws InvalidCastException if the named class does not derive from ManagerBase.
-            ManagerBase managerBase = (ManagerBase)so;
-            dicAllManager.Add((ManagerType)values.GetValue(i), managerBase);
+            ManagerBase managerBase = (ManagerBase)Activator.CreateInstance(t);
+            dicAllManager.Add(mt, managerBase);
         }
     }
 
