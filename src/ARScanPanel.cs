@@ -20,15 +20,15 @@ public class ARScanPanel : BasePanel
             string Nickname = "yl" + Gobal.username;
             if (Nickname.Contains(username))
             {
-                char[] chars2 = username.ToCharArray();
+                char[] maskedChars = username.ToCharArray();
                 for (int i = 0; i < username.Length; i++)
                 {
                     if (i >= 3 && i <= 6)
                     {
-                        chars2[i] = '*';
+                        maskedChars[i] = '*';
                     }
                 }
-                Nickname = Nickname.Replace(username, new string(chars2));
+                Nickname = Nickname.Replace(username, new string(maskedChars));
             }
             int avatarNum = username[username.Length - 1];
             avatarNum = avatarNum % 4 + 1;

@@ -7,8 +7,8 @@ public class GOPingMuShiPei : MonoBehaviour
     void Start()
     {
         float preBili = 9.0f/16;
-        float nowBil = Screen.width / (float)Screen.height;
-        float bili = nowBil  / preBili;
+        float nowBili = Screen.width / (float)Screen.height;
+        float bili = nowBili  / preBili;
         Debug.LogError("bili:" + bili);
         // Only screens narrower than 9:16 enlarge the object. A ratio of 0.8 scales it by 1.25.
         if (bili < 1f) {

@@ -84,8 +84,8 @@ public class GatewayMgr  {
     {
         if (string.IsNullOrEmpty(EncryptKey))
         {
-            string publicKey2 = RsaHelper.RSAPublicKeyJava2DotNet(publicKey);
-            EncryptKey = RsaHelper.Encrypt(miyue, publicKey2);
+            string publicKeyXml = RsaHelper.RSAPublicKeyJava2DotNet(publicKey);
+            EncryptKey = RsaHelper.Encrypt(miyue, publicKeyXml);
         }
         return EncryptKey;
     }

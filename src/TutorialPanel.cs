@@ -21,22 +21,22 @@ public class TutorialPanel : BasePanel
     /// </summary>
     public static void StaticShowTutorialPanel()
     {
-        timer ++;
-        if(timer > 1)
+        showCount ++;
+        if(showCount > 1)
         {
             return;
         }
         int tempIsNoHint = PlayerPrefs.GetInt(noHintKey, 0);
         if (tempIsNoHint == 0)
         {
-            TutorialPanel _panel = UIManager.instance.ShowPanel(UIPanelType.TutorialPanel) as TutorialPanel;
+            UIManager.instance.ShowPanel(UIPanelType.TutorialPanel);
         }
         else if (tempIsNoHint == 1)
         {
             return;
         }
     }
-    static int timer = 0;
+    static int showCount = 0;
     public void SetRole(int index)
     {
         if (index > lisMain.Count - 1)

@@ -51,7 +51,7 @@ namespace AESHelper
             try
             {
                 byte[] keyArray = Encoding.UTF8.GetBytes(key);
-                byte[] toEncryptArray = Convert.FromBase64String(toDecrypt);
+                byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
 
                 RijndaelManaged rDel = new RijndaelManaged();
                 rDel.Key = keyArray;
@@ -59,10 +59,10 @@ namespace AESHelper
                 rDel.Padding = PaddingMode.PKCS7;
 
                 ICryptoTransform cTransform = rDel.CreateDecryptor();
-                byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+                byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
 
                 keyArray = null;
-                toEncryptArray = null;
+                toDecryptArray = null;
                 cTransform.Dispose();
                 return Encoding.UTF8.GetString(resultArray);
             }

@@ -24,18 +24,18 @@ namespace FENVENIA.Framework
                 size /= mod;
                 i++;
             }
-            int tmpNum = 0;
+            int decimals = 0;
             // B and KB are rounded to whole numbers, and larger units keep two decimals.
             if (i == 0 || i == 1)
             {
-                tmpNum = 0;
+                decimals = 0;
             }
             else
             {
-                tmpNum = 2;
+                decimals = 2;
             }
             // The size must stay below 1024 PB, the last unit in the array.
-            return Math.Round(size, tmpNum) + units[i];
+            return Math.Round(size, decimals) + units[i];
         }
     }
 

@@ -84,14 +84,14 @@ namespace BelnoTia.Common.DEncrypt
                 mStream = new MemoryStream();
                 cStream = new CryptoStream(mStream, aes.CreateDecryptor(), CryptoStreamMode.Write);
 
-                int num = decryptString.Length / 2;
-                byte[] toEncryptArray = new byte[num];
-                for (int i = 0; i < num; i++)
+                int byteCount = decryptString.Length / 2;
+                byte[] toDecryptArray = new byte[byteCount];
+                for (int i = 0; i < byteCount; i++)
                 {
                     int v = Convert.ToInt32(decryptString.Substring(i * 2, 2), 16);
-                    toEncryptArray[i] = (byte)v;
+                    toDecryptArray[i] = (byte)v;
                 }
-                cStream.Write(toEncryptArray, 0, toEncryptArray.Length);
+                cStream.Write(toDecryptArray, 0, toDecryptArray.Length);
                 cStream.FlushFinalBlock();
                 return Encoding.UTF8.GetString(mStream.ToArray(), 0, mStream.ToArray().Length);
             }
